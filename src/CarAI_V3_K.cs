@@ -84,8 +84,8 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 	public bool queryUserInput = true;
 	public UnityEngine.Transform engineSmoke;
 	private object springLength;
-	private int Raceposition = 0;
-	private UnityEngine.Vector3 trackPosition;
+	public int Raceposition = 0;
+	public UnityEngine.Vector3 trackPosition;
 	private int soundMute = 1;
 	private float volumenFX0 = 0;
 	private int activeDirection = 0;

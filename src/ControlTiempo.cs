@@ -123,7 +123,7 @@ public class ControlTiempo : MonoBehaviour
 
 	private object actualPosition;
 
-	private object targetCar;
+	public object targetCar;
 
 	public ControlTiempo()
 	{

@@ -33,11 +33,11 @@ public class PasaSeleccionCar : MonoBehaviour
 
     public int performance;
 
-    private object bodyColor;
+    public object bodyColor;
 
-    private object centerlineColor;
+    public object centerlineColor;
 
-    private object detailsColor;
+    public object detailsColor;
 
     private object expoObject;
 

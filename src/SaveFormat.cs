@@ -4,9 +4,12 @@
 using System;
 using UnityEngine;
 
-[System.Serializable]
-public enum SaveFormat
+public partial class Export_Terrain
 {
-	Triangles,
-	Quads
+	[System.Serializable]
+	public enum SaveFormat
+	{
+		Triangles,
+		Quads
+	}
 }

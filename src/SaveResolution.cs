@@ -4,10 +4,13 @@
 using System;
 using UnityEngine;
 
-[System.Serializable]
-public enum SaveResolution
+public partial class Export_Terrain
 {
-	Full,
-	Half,
-	Quarter,
+	[System.Serializable]
+	public enum SaveResolution
+	{
+		Full,
+		Half,
+		Quarter,
+	}
 }

@@ -1,0 +1,132 @@
+// Stand-in for the Unity engine (UnityEngine), so that the game's scripts build and run without it:
+// rays cast onto the meshes of MeshColliders, and the wheels' look at the ground under them.
+// Nothing moves by itself: the host moves the bodies.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public int[] triangles = new int[0];
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh mesh;
+	}
+
+	public class Collider : Component
+	{
+	}
+
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh;
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal;
+		public float distance;
+		public Collider collider;
+		public int triangleIndex;
+
+		public Transform transform { get { return collider.transform; } }
+	}
+
+	public struct JointSpring
+	{
+		public float spring, damper, targetPosition;
+	}
+
+	public struct WheelFrictionCurve
+	{
+		public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness;
+	}
+
+	public struct WheelHit
+	{
+		public Vector3 point, normal;
+		public Collider collider;
+		public float forwardSlip, sidewaysSlip;
+	}
+
+	public class WheelCollider : Collider
+	{
+		public float rpm, motorTorque, brakeTorque, steerAngle, suspensionDistance, radius = 0.5f;
+		public JointSpring suspensionSpring;
+		public WheelFrictionCurve forwardFriction, sidewaysFriction;
+
+		/// <summary>The slips that the host's motion gives the next ground hits.</summary>
+		public float forwardSlip, sidewaysSlip;
+
+		// Casts down from the wheel's centre over its suspension and radius.
+		public bool GetGroundHit(out WheelHit hit)
+		{
+			hit = new WheelHit();
+			RaycastHit nearest = new RaycastHit();
+			foreach (RaycastHit found in Physics.RaycastAll(transform.position, -transform.up, suspensionDistance + radius))
+				if (nearest.collider == null || found.distance < nearest.distance)
+					nearest = found;
+			if (nearest.collider == null)
+				return false;
+			hit.point = nearest.point;
+			hit.normal = nearest.normal;
+			hit.collider = nearest.collider;
+			hit.forwardSlip = forwardSlip;
+			hit.sidewaysSlip = sidewaysSlip;
+			return true;
+		}
+
+		public bool isGrounded
+		{
+			get
+			{
+				WheelHit hit;
+				return GetGroundHit(out hit);
+			}
+		}
+	}
+
+	public static class Physics
+	{
+		// One hit a MeshCollider, its nearest, against both faces of each triangle in world space.
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			Vector3 ray = direction.normalized;
+			foreach (MeshCollider collider in Object.FindObjectsOfType(typeof(MeshCollider)))
+			{
+				if (collider.sharedMesh == null)
+					continue;
+				Vector3[] vertices = collider.sharedMesh.vertices;
+				int[] triangles = collider.sharedMesh.triangles;
+				Transform place = collider.transform;
+				RaycastHit nearest = new RaycastHit();
+				for (int i = 0; i + 2 < triangles.Length; i += 3)
+				{
+					Vector3 a = place.TransformPoint(vertices[triangles[i]]);
+					Vector3 edge1 = place.TransformPoint(vertices[triangles[i + 1]]) - a;
+					Vector3 edge2 = place.TransformPoint(vertices[triangles[i + 2]]) - a;
+					Vector3 p = Vector3.Cross(ray, edge2);
+					float determinant = Vector3.Dot(edge1, p);
+					if (Mathf.Abs(determinant) < 1e-8f)
+						continue;
+					Vector3 s = origin - a;
+					float u = Vector3.Dot(s, p) / determinant;
+					Vector3 q = Vector3.Cross(s, edge1);
+					float v = Vector3.Dot(ray, q) / determinant;
+					float t = Vector3.Dot(edge2, q) / determinant;
+					if (u < 0 || v < 0 || u + v > 1 || t < 0 || t > distance || (nearest.collider != null && t >= nearest.distance))
+						continue;
+					Vector3 normal = Vector3.Cross(edge1, edge2).normalized;
+					nearest = new RaycastHit { point = origin + ray * t, normal = Vector3.Dot(normal, ray) > 0 ? -normal : normal, distance = t, collider = collider, triangleIndex = i / 3 };
+				}
+				if (nearest.collider != null)
+					hits.Add(nearest);
+			}
+			return hits.ToArray();
+		}
+	}
+}
