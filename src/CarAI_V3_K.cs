@@ -15,6 +15,14 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 	{
 		finishRaceAll = finishRace;
 	}
+	public void SetEnableUserInput(object enableInput)
+	{
+		queryUserInput = System.Convert.ToBoolean(enableInput);
+	}
+	public void SetupCamera()
+	{
+		UnityEngine.Camera.main.transform.LookAt(transform);
+	}
 
 	public UnityEngine.GUISkin Skin;
 	public UnityEngine.GameObject pasarela;

@@ -459,7 +459,7 @@ public class ControlTiempo : MonoBehaviour
 		UnityRuntimeServices.Invoke(RacersPositions, "Clear", new object[0], typeof(MonoBehaviour));
 		UnityRuntimeServices.Invoke(RacersPositionsSorted, "Clear", new object[0], typeof(MonoBehaviour));
 		UnityRuntimeServices.Invoke(LapList, "Clear", new object[0], typeof(MonoBehaviour));
-		tiempoVuelta = RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "tiempoVuelta"));
+		tiempoVuelta = RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "d"));
 		tiempoRecord = RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "tiempoRecord"));
 		bestLap = RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "bestLap"));
 		SumPoints = RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "tempPoints");

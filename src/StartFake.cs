@@ -1,6 +1,6 @@
 /*
  * Starts the race on load: Awake broadcasts StartRaceAll with true to this object and its
- * children, then Start finds the CarAI_V3 component, sets start to 1 and broadcasts PaceCarOut
+ * children, then Start finds the CarAI_V3_Expo component, sets start to 1 and broadcasts PaceCarOut
  * with true from that component.
  */
 using UnityEngine;
@@ -33,7 +33,7 @@ public class StartFake : MonoBehaviour {
 	// Use this for initialization
 	void  Start (){
 	
-		paceScript = GetComponent("CarAI_V3");
+		paceScript = GetComponent("CarAI_V3_Expo");
 		tempPoints = 0;
 		racePosition = 0;
 		
