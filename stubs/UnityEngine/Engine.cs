@@ -203,7 +203,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static int loadedLevel { get; internal set; }
+		/// <summary>The level being played; the host sets it when it builds one.</summary>
+		public static int loadedLevel { get; set; }
 
 		/// <summary>How many levels the build holds; the host sets it.</summary>
 		public static int levelCount { get; set; }

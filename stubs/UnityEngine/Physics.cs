@@ -23,6 +23,36 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
+		private Vector3[] worldVertices;
+		internal Vector3[] centres;
+		internal float[] radii;
+		private Vector3 placedAt;
+		private Quaternion turnedBy;
+
+		// The mesh's vertices in world space, worked out again when the collider has moved.
+		internal Vector3[] WorldVertices()
+		{
+			Vector3 position = transform.position;
+			Quaternion rotation = transform.rotation;
+			if (worldVertices == null || worldVertices.Length != sharedMesh.vertices.Length || position != placedAt || !rotation.Equals(turnedBy))
+			{
+				worldVertices = new Vector3[sharedMesh.vertices.Length];
+				for (int i = 0; i < worldVertices.Length; i++)
+					worldVertices[i] = position + rotation * sharedMesh.vertices[i];
+				int[] triangles = sharedMesh.triangles;
+				centres = new Vector3[triangles.Length / 3];
+				radii = new float[centres.Length];
+				for (int i = 0; i < centres.Length; i++)
+				{
+					Vector3 a = worldVertices[triangles[3 * i]], b = worldVertices[triangles[3 * i + 1]], c = worldVertices[triangles[3 * i + 2]];
+					centres[i] = (a + b + c) / 3;
+					radii[i] = Mathf.Sqrt(System.Math.Max(System.Math.Max((a - centres[i]).sqrMagnitude, (b - centres[i]).sqrMagnitude), (c - centres[i]).sqrMagnitude));
+				}
+				placedAt = position;
+				turnedBy = rotation;
+			}
+			return worldVertices;
+		}
 	}
 
 	public struct RaycastHit
@@ -100,15 +130,18 @@ namespace UnityEngine
 			{
 				if (collider.sharedMesh == null)
 					continue;
-				Vector3[] vertices = collider.sharedMesh.vertices;
+				Vector3[] vertices = collider.WorldVertices();
 				int[] triangles = collider.sharedMesh.triangles;
-				Transform place = collider.transform;
 				RaycastHit nearest = new RaycastHit();
 				for (int i = 0; i + 2 < triangles.Length; i += 3)
 				{
-					Vector3 a = place.TransformPoint(vertices[triangles[i]]);
-					Vector3 edge1 = place.TransformPoint(vertices[triangles[i + 1]]) - a;
-					Vector3 edge2 = place.TransformPoint(vertices[triangles[i + 2]]) - a;
+					Vector3 toCentre = collider.centres[i / 3] - origin;
+					float along = Vector3.Dot(toCentre, ray);
+					if (toCentre.sqrMagnitude - along * along > collider.radii[i / 3] * collider.radii[i / 3])
+						continue;
+					Vector3 a = vertices[triangles[i]];
+					Vector3 edge1 = vertices[triangles[i + 1]] - a;
+					Vector3 edge2 = vertices[triangles[i + 2]] - a;
 					Vector3 p = Vector3.Cross(ray, edge2);
 					float determinant = Vector3.Dot(edge1, p);
 					if (Mathf.Abs(determinant) < 1e-8f)
