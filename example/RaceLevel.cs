@@ -17,9 +17,10 @@ public class RaceLevel
 	public ControlTiempo control;
 	public float[] pace = { 20, 18.5f, 18 };
 	public float[] travelled = { -15, -9, -3 };
-	private Collider startLine, halfwayGate;
+	public Collider startLine, halfwayGate;
 
-	/// <summary>A race level as the menus leave it for an Instant Race: mode 1, track 0, car 0, direction 0.</summary>
+	/// <summary>A race level as the menus leave it for an Instant Race: mode 1, track 0, car 0, direction 0.
+	/// Until the first Frame, a test may change the choices on PasaVariables and the saved progress.</summary>
 	public static RaceLevel Build()
 	{
 		RaceLevel level = new RaceLevel();
@@ -28,12 +29,12 @@ public class RaceLevel
 		Application.loadedLevel = 4;
 
 		level.pasaVariables = new GameObject("PasaVariables");
-		PasaSeleccionCar selection = level.pasaVariables.AddComponent<PasaSeleccionCar>();
-		selection.pasaMode = 1;
-		selection.totalLaps = 3;
+		level.pasaVariables.AddComponent<PasaSeleccionCar>().pasaMode = 1;
 		level.pasaVariables.AddComponent<InitPrefs>();
 		level.pasaVariables.AddComponent<DontDestroy>();
 		new GameObject("Test").AddComponent<GraphicTest>();
+		// These come from the menus, where their first frame has run.
+		Engine.Step(0.02f);
 
 		new GameObject("Luz Solar").AddComponent<Light>();
 		new GameObject("MainShadow");
@@ -66,7 +67,6 @@ public class RaceLevel
 		control.BestLapTime = Text(level.hud, "BestLapTime");
 
 		GameObject chase = CameraAt("ChaseCamera", new Vector3(0, 20, 0));
-		chase.tag = "MainCamera";
 		chase.AddComponent<SmoothLookAt>();
 		MultiCamara multi = level.hud.AddComponent<MultiCamara>();
 		multi.cameras = new GameObject[] { null, chase, CameraAt("HighCamera", new Vector3(0, 80, 0)),
@@ -177,6 +177,7 @@ public class RaceLevel
 	private static GameObject CameraAt(string name, Vector3 position)
 	{
 		GameObject camera = new GameObject(name);
+		camera.tag = "MainCamera";
 		camera.transform.position = position;
 		camera.AddComponent<Camera>();
 		return camera;
@@ -189,6 +190,7 @@ public class RaceLevel
 		car.AddComponent<Animation>();
 		CarAI_V3_K ai = car.AddComponent<CarAI_V3_K>();
 		car.AddComponent<tiempoVuelta>();
+		ai.queryUserInput = name == "buggyP";
 		ai.Pistas = pistas;
 		ai.opRacers = new GameObject[2];
 		ai.modelos = new GameObject[] { Part(car, "Original", Vector3.zero), Part(car, "Road", Vector3.zero), Part(car, "Buggy", Vector3.zero) };
