@@ -107,6 +107,10 @@ public class RaceTests
 		Assert.Equal(0.5f, Time.timeScale);
 		Key("t");
 		Assert.Equal(1, Time.timeScale);
+		Key("p");
+		Play.Click("Go to Menu");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(1, Application.loadedLevel);
 	}
 
 	[Theory]
