@@ -18,11 +18,6 @@ namespace UnityEngine
 		{
 			return new Vector2(a.x * b.x, a.y * b.y);
 		}
-
-		public override string ToString()
-		{
-			return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ")";
-		}
 	}
 
 	public struct Vector3
@@ -83,11 +78,6 @@ namespace UnityEngine
 			if (lengths < 1e-10f)
 				return 0;
 			return (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / lengths, -1, 1)) * 180 / Math.PI);
-		}
-
-		public override string ToString()
-		{
-			return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ", " + z.ToString("0.0") + ")";
 		}
 	}
 
@@ -201,11 +191,6 @@ namespace UnityEngine
 		}
 
 		public static Color red { get { return new Color(1, 0, 0); } }
-
-		public override string ToString()
-		{
-			return "RGBA(" + r.ToString("0.000") + ", " + g.ToString("0.000") + ", " + b.ToString("0.000") + ", " + a.ToString("0.000") + ")";
-		}
 	}
 
 	public struct Rect

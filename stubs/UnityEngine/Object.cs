@@ -52,11 +52,6 @@ namespace UnityEngine
 			Object[] found = FindObjectsOfType(type);
 			return found.Length > 0 ? found[0] : null;
 		}
-
-		public override string ToString()
-		{
-			return name + " (" + GetType().Name + ")";
-		}
 	}
 
 	public class GameObject : Object

@@ -22,7 +22,6 @@ namespace UnityScript.Lang
 		public object this[int index]
 		{
 			get { return items[index]; }
-			set { items[index] = value; }
 		}
 
 		public void Add(object value)
