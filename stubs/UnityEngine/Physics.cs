@@ -24,17 +24,18 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 		private Vector3[] worldVertices;
+		private Mesh placedMesh;
 		internal Vector3[] centres;
 		internal float[] radii;
 		private Vector3 placedAt;
 		private Quaternion turnedBy;
 
-		// The mesh's vertices in world space, worked out again when the collider has moved.
+		// The mesh's vertices in world space, worked out again when the collider or its mesh has changed.
 		internal Vector3[] WorldVertices()
 		{
 			Vector3 position = transform.position;
 			Quaternion rotation = transform.rotation;
-			if (worldVertices == null || worldVertices.Length != sharedMesh.vertices.Length || position != placedAt || !rotation.Equals(turnedBy))
+			if (placedMesh != sharedMesh || position != placedAt || !rotation.Equals(turnedBy))
 			{
 				worldVertices = new Vector3[sharedMesh.vertices.Length];
 				for (int i = 0; i < worldVertices.Length; i++)
@@ -48,6 +49,7 @@ namespace UnityEngine
 					centres[i] = (a + b + c) / 3;
 					radii[i] = Mathf.Sqrt(System.Math.Max(System.Math.Max((a - centres[i]).sqrMagnitude, (b - centres[i]).sqrMagnitude), (c - centres[i]).sqrMagnitude));
 				}
+				placedMesh = sharedMesh;
 				placedAt = position;
 				turnedBy = rotation;
 			}
