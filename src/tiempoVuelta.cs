@@ -14,7 +14,7 @@ using System;
 public class tiempoVuelta : MonoBehaviour {
 	
 	public object start;
-	public int startTime = 0; 
+	public float startTime = 0; 
 	private float d = 0; 
 	private float tiempoRecord = 0;
 	private object tiempo;
@@ -80,8 +80,7 @@ public class tiempoVuelta : MonoBehaviour {
 		if(tempLap>0)
 		bestLap =  (float) ((UnityScript.Lang.Array)LapTimeList)[1];
 		
-		// Only whole seconds are kept, so d also counts the fraction of a second cut off here.
-		startTime=(int) Time.time;
+		startTime=Time.time;
 			start=1;
 		}
 		cont=1;

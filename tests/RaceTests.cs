@@ -75,7 +75,7 @@ public class RaceTests
 		Assert.Equal("Finish", hud.mensajeRotulo.text);
 		Assert.True(hud.greyScreen.active);
 		float bestLap = RuntimeServices.UnboxSingle(Field(level.cars[0].GetComponent<tiempoVuelta>(), "bestLap"));
-		Assert.InRange(bestLap, 18, 20);
+		Assert.Equal(2 * System.Math.PI * RaceLevel.Radius / 20, bestLap, 0.02);
 		Assert.Equal(points + int.Parse(hud.timeRotulo.text), PlayerPrefs.GetInt("PlayerPoints"));
 		Assert.Equal(System.Math.Min(record, bestLap), PlayerPrefs.GetFloat("lapRecord0"));
 		Assert.Equal(track, PlayerPrefs.GetInt("PlayerTrack"));
