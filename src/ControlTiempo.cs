@@ -527,10 +527,10 @@ public class ControlTiempo : MonoBehaviour
 
 	public virtual string FormatTime(object time)
 	{
-		int totalSeconds = RuntimeServices.UnboxInt32(time);
+		int totalSeconds = (int)RuntimeServices.UnboxSingle(time);
 		int minutes = totalSeconds / 60;
 		int seconds = totalSeconds % 60;
-		int tenths = RuntimeServices.UnboxInt32(RuntimeServices.InvokeBinaryOperator("op_Multiply", time, 10));
+		int tenths = (int)RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", time, 10));
 		tenths %= 10;
 		string text = RuntimeServices.op_Addition(minutes.ToString(), ":");
 		text = RuntimeServices.op_Addition(text, seconds.ToString());

@@ -102,10 +102,10 @@ public class SelectTrack : MonoBehaviour
     /// </summary>
     public string FormatTime(object time)
     {
-        var totalSeconds = RuntimeServices.UnboxInt32(time);
+        var totalSeconds = (int)RuntimeServices.UnboxSingle(time);
         var minutes = totalSeconds / 60;
         var seconds = totalSeconds % 60;
-        var scaled = RuntimeServices.UnboxInt32(RuntimeServices.InvokeBinaryOperator("op_Multiply", time, 10));
+        var scaled = (int)RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", time, 10));
         var tenths = scaled % 10;
         var text = RuntimeServices.op_Addition(minutes.ToString(), ":");
         text = RuntimeServices.op_Addition(text, seconds.ToString());

@@ -57,6 +57,7 @@ public class RaceTests
 		float lapTime = RuntimeServices.UnboxSingle(Field(level.cars[0].GetComponent<tiempoVuelta>(), "d"));
 		Assert.InRange(lapTime, 8, 10);
 		Assert.Equal(hud.FormatTime(lapTime), hud.lapTime.text);
+		Assert.Equal("0:19:6 0:59:7", hud.FormatTime(19.6f) + " " + hud.FormatTime(59.7f));
 		Assert.Equal("1", hud.Raceposition.text);
 		Assert.Equal(0, hud.targetCar);
 		Assert.NotEqual("0", hud.timeRotulo.text);

@@ -188,7 +188,7 @@ public class ScreensTests
 		Play.Click(button);
 		Assert.Equal(level, Application.loadedLevel);
 		Assert.Equal(track, selection.pasaTrack);
-		Assert.Equal("2:5:0", screen.FormatTime(125));
+		Assert.Equal("2:5:0 0:19:6 0:59:7", screen.FormatTime(125) + " " + screen.FormatTime(19.6f) + " " + screen.FormatTime(59.7f));
 	}
 
 	[Theory]
