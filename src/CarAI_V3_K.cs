@@ -549,7 +549,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 		audio.loop = true;
 		audio.rolloffFactor = 0.2f;
-		audio.Stop();
+		audio.Play();
 
 		skidmarks = (Skidmarks)UnityEngine.Object.FindObjectOfType(typeof(Skidmarks));
 

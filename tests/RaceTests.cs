@@ -196,6 +196,7 @@ public class RaceTests
 		Play.Run(0.4f);
 		Assert.Equal(2, Field(Car(0), "gear"));
 		Assert.Equal(18000, Car(0).engineRPM);
+		Assert.True(level.cars[0].audio.isPlaying);
 		Assert.Equal(1.4f, level.cars[0].audio.pitch, 3);
 		foreach (WheelCollider wheel in level.cars[0].GetComponentsInChildren(typeof(WheelCollider)))
 			wheel.rpm = 0;
