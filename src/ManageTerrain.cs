@@ -15,9 +15,9 @@ public class ManageTerrain : MonoBehaviour{
 		int  heightmapHeight = Terrain.activeTerrain.terrainData.heightmapHeight;
 		
 		// World units per heightmap sample; for example, a terrain 500 wide with 513 samples gives
-		// about 0.97.
-		float xInd = Terrain.activeTerrain.terrainData.size.x / heightmapWidth;
-		float zInd = Terrain.activeTerrain.terrainData.size.z / heightmapHeight;
+		// about 0.98.
+		float xInd = Terrain.activeTerrain.terrainData.size.x / (heightmapWidth - 1);
+		float zInd = Terrain.activeTerrain.terrainData.size.z / (heightmapHeight - 1);
 		
 		//Obtener todos los puntos de la altura del terreno.
 		float[,] final_height = Terrain.activeTerrain.terrainData.GetHeights(0,0,heightmapWidth,heightmapHeight);

@@ -72,13 +72,15 @@ public class ToolsTests
 	[Fact]
 	public void TerrainFollowsTheCollidersNamedTerr()
 	{
-		Plane("terr", 4, 5, 30);
-		Plane("other", 8, -1, 30);
+		Plane("terr", 4, 15, 25);
+		Plane("other", 8, -1, 40);
 		GameObject land = new GameObject("Terrain");
-		TerrainData data = land.AddComponent<Terrain>().terrainData = new TerrainData { heights = new float[3, 3], size = new Vector3(20, 10, 20) };
+		TerrainData data = land.AddComponent<Terrain>().terrainData = new TerrainData { heights = new float[5, 5], size = new Vector3(40, 10, 40) };
 		land.AddComponent<ManageTerrain>();
 		Engine.Step(0.02f);
-		Assert.Equal(new float[,] { { 0, 0, 0 }, { 0, 0.4f, 0.4f }, { 0, 0.4f, 0.4f } }, data.heights);
+		float[,] expected = new float[5, 5];
+		expected[2, 2] = 0.4f;
+		Assert.Equal(expected, data.heights);
 	}
 
 	private static GameObject Wheeled(string name)
