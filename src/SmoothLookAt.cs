@@ -24,11 +24,10 @@ public class SmoothLookAt : MonoBehaviour
     public void Update()
     {
         // Field of view drops half a degree per unit of distance, clamped to 15..45; for example
-        // 20 units gives 45 - 10 = 35, and fog then computes 35 / 3000 ≈ 0.0117, which is clamped
-        // to 0.005.
+        // 20 units gives 45 - 10 = 35, and fog then computes 35 / 9000 ≈ 0.0039.
         this.camera.fieldOfView = 45 - Mathf.Abs((this.transform.position - target.position).magnitude) / 2;
         this.camera.fieldOfView = Mathf.Clamp(this.camera.fieldOfView, 15, 45);
-        RenderSettings.fogDensity = Mathf.Clamp(this.camera.fieldOfView / 3000, 0.001f, 0.005f);
+        RenderSettings.fogDensity = Mathf.Clamp(this.camera.fieldOfView / 9000, 0.001f, 0.005f);
     }
 
     public void LateUpdate()

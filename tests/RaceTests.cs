@@ -349,7 +349,7 @@ public class RaceTests
 		Engine.Step(0.02f);
 		Assert.True(Vector3.Angle(chase.forward, leader.position - chase.position) < 1);
 		Assert.Equal(35, chase.camera.fieldOfView, 1);
-		Assert.Equal(0.005f, RenderSettings.fogDensity);
+		Assert.Equal(35f / 9000, RenderSettings.fogDensity, 5);
 	}
 
 	[Fact]
