@@ -190,7 +190,7 @@ public class RaceLevel
 		car.AddComponent<Animation>();
 		CarAI_V3_K ai = car.AddComponent<CarAI_V3_K>();
 		car.AddComponent<tiempoVuelta>();
-		ai.queryUserInput = name == "buggyP";
+		ai.queryUserInput = false;
 		ai.Pistas = pistas;
 		ai.opRacers = new GameObject[2];
 		ai.modelos = new GameObject[] { Part(car, "Original", Vector3.zero), Part(car, "Road", Vector3.zero), Part(car, "Buggy", Vector3.zero) };

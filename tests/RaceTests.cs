@@ -323,10 +323,12 @@ public class RaceTests
 	public void DemoModeAdvancesTheCamerasOnATimerThenFollowsTheLeader()
 	{
 		selection.pasaMode = 0;
-		Drive(12);
+		Drive(17);
+		Assert.False(Car(0).queryUserInput);
+		Assert.NotEqual(0f, Field(Car(0), "motorCar"));
 		Key("c");
 		Assert.Equal("ChaseCamera", ActiveCamera().name);
-		Drive(10);
+		Drive(5);
 		Assert.Equal("HighCamera", ActiveCamera().name);
 		while (ActiveCamera().name == "HighCamera")
 			level.Frame(0.02f);
