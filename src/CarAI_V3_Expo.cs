@@ -801,6 +801,8 @@ public class CarAI_V3_Expo : MonoBehaviour
 
         object position2 = null;
 
+        outOfTrack = true;
+
         if (hits.Length > 0)
         {
             if (paceOut == false)

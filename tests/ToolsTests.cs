@@ -118,6 +118,10 @@ public class ToolsTests
 		Assert.Equal(true, RuntimeServices.GetProperty(expo, "paceOut"));
 		Assert.False(expo.outOfTrack);
 		Assert.Equal(1, RuntimeServices.GetProperty(expo, "Raceposition"));
+		car.transform.position = new Vector3(2, 50, -2);
+		Play.Run(0.04f);
+		Assert.Empty(Engine.Errors);
+		Assert.True(expo.outOfTrack);
 	}
 
 	[Theory]
