@@ -124,7 +124,7 @@ public class SelectCar : MonoBehaviour
             {
                 var target = pasarela;
                 var isMissing = noObject != null ? 0 : 1;
-                if (RuntimeServices.EqualityOperator(target, isMissing != 0))
+                if ((target != null) == (isMissing != 0))
                     pasarela.BroadcastMessage("SetSelectCar", availableCar2);
                 // LoadLevel receives the boxed nextLevel through the runtime, so the track + 4
                 // index picks the scene.

@@ -199,6 +199,7 @@ public class ScreensTests
 		PlayerPrefs.SetInt("Performance", performance);
 		PasaSeleccionCar selection = Pasarela();
 		selection.pasaTrack = 2;
+		selection.pasaCar = 1;
 		Light sun = new GameObject("Luz Solar").AddComponent<Light>();
 		Renderer body = new GameObject("Body").AddComponent<Renderer>();
 		body.material.shader = Shader.Find("Reflective/Specular");
@@ -207,6 +208,7 @@ public class ScreensTests
 		Assert.Equal(mode, sun.renderMode);
 		Assert.Same(Shader.Find(shader), body.material.shader);
 		Play.Click("continue");
+		Assert.Equal(0, selection.pasaCar);
 		Assert.Equal(6, Application.loadedLevel);
 	}
 
