@@ -38,9 +38,9 @@ public partial class Export_Terrain : MonoBehaviour
 		// The enum's integer value n gives a sampling step of 2^n heightmap samples, so a value of
 		// 2 gives resolution 4.
 		float resolution = Mathf.Pow(2, UnityBuiltins.parseInt((int)saveResolution));
-		// Turns terrain size into per-sample spacing: 513 samples over 1000 units gives 1000/512 ≈
-		// 1.953 units between neighbours.
-		terrainSize = new Vector3(terrainSize.x / (terrainWidth - 1), terrainSize.y / resolution, terrainSize.z / (terrainHeight - 1));
+		// Turns terrain size into per-vertex spacing: 513 samples over 1000 units gives 1000/512 ≈
+		// 1.953 units between neighbours, times the step; heights keep the terrain's full height.
+		terrainSize = new Vector3(terrainSize.x / (terrainWidth - 1) * resolution, terrainSize.y, terrainSize.z / (terrainHeight - 1) * resolution);
 		Vector2 uvScale = new Vector2(1f / (terrainWidth - 1), 1f / (terrainHeight - 1));
 		float[,] tData = terrain.terrainData.GetHeights(0, 0, terrainWidth, terrainHeight);
 		// Coarse grid size: 513 samples at resolution 4 gives (512/4)+1 = 129 vertices per side,

@@ -49,12 +49,15 @@ public class ToolsTests
 	public void TerrainExportWritesQuadsAtHalfResolution()
 	{
 		string obj = Temp("quads.obj");
-		Export_Terrain export = Exporter(new float[5, 5], obj);
+		float[,] heights = new float[5, 5];
+		heights[4, 4] = 1;
+		Export_Terrain export = Exporter(heights, obj);
 		export.saveFormat = Export_Terrain.SaveFormat.Quads;
 		export.saveResolution = Export_Terrain.SaveResolution.Half;
 		Engine.Step(0.02f);
 		string[] lines = File.ReadAllLines(obj);
 		Assert.Equal(9, System.Array.FindAll(lines, l => l.StartsWith("v ")).Length);
+		Assert.Equal("v 20 10 20", System.Array.FindLast(lines, l => l.StartsWith("v ")));
 		Assert.Equal(new[] { "f 1/1 4/4 5/5 2/2", "f 2/2 5/5 6/6 3/3", "f 4/4 7/7 8/8 5/5", "f 5/5 8/8 9/9 6/6" }, System.Array.FindAll(lines, l => l.StartsWith("f ")));
 	}
 
