@@ -44,7 +44,7 @@ public class DeactivateShadows : MonoBehaviour
 			{
 				bool receiveOnly = false;
 				object shadowRenderer = RuntimeServices.GetProperty(child, "renderer");
-				RuntimeServices.SetProperty(shadowRenderer, "receiveShadows", receiveOnly);
+				RuntimeServices.SetProperty(shadowRenderer, "castShadows", receiveOnly);
 				UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[1]
 				{
 					new UnityRuntimeServices.MemberValueTypeChange(child, "renderer", shadowRenderer)

@@ -148,7 +148,7 @@ public class ToolsTests
 	}
 
 	[Fact]
-	public void ShadowsGoOffExceptCastingOnTheShadowTaggedParts()
+	public void ShadowsGoOffExceptReceivingOnTheShadowTaggedParts()
 	{
 		GameObject car = new GameObject("Car");
 		car.AddComponent<DeactivateShadows>();
@@ -161,8 +161,8 @@ public class ToolsTests
 		Engine.Step(0.02f);
 		Assert.False(body.renderer.receiveShadows);
 		Assert.False(body.renderer.castShadows);
-		Assert.False(stripe.renderer.receiveShadows);
-		Assert.True(stripe.renderer.castShadows);
+		Assert.True(stripe.renderer.receiveShadows);
+		Assert.False(stripe.renderer.castShadows);
 	}
 
 	[Fact]
