@@ -25,6 +25,7 @@ public class ReadText : MonoBehaviour
                 Debug.Log(line);
                 line = sr.ReadLine();
             }
+            sr.Close();
         }
         else
             Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Could not Open the file: ", file), " for reading."));

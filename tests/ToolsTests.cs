@@ -226,6 +226,7 @@ public class ToolsTests
 		GameObject reader = new GameObject("Reader");
 		reader.AddComponent<ReadText>();
 		reader.SendMessage("ReadFile", text);
+		File.Open(text, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 		reader.SendMessage("ReadFile", text + ".missing");
 		Assert.Equal(new[] { "one", "two", "Could not Open the file: " + text + ".missing for reading." }, Engine.Log);
 	}
