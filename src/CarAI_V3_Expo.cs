@@ -510,7 +510,7 @@ public class CarAI_V3_Expo : MonoBehaviour
 
             wheels[1].graphic.localRotation =
                 Quaternion.Euler(0, wheels[1].coll.steerAngle, 5) *
-                (Quaternion) wheels[0].originalRotation;
+                (Quaternion) wheels[1].originalRotation;
 
             wheel.graphic.renderer.material.SetTextureOffset(
                 "_MainTex",
