@@ -520,7 +520,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 		}
 
 		int audioIndex = 0;
-		while (audioIndex == audioFx.Length - 1)
+		while (audioIndex <= audioFx.Length - 1)
 		{
 			audioFx[audioIndex].audio.Stop();
 			audioIndex = audioIndex + 1;
@@ -803,9 +803,9 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 		}
 
 		// ADICION TRANSMISION
-		engineSmoke.particleEmitter.localVelocity = new UnityEngine.Vector3(0, engineRPM / 7000, 0);
-		engineSmoke.particleEmitter.minEmission = Mathf.Abs(engineRPM / 5000);
-		engineSmoke.particleEmitter.maxEmission = Mathf.Abs(engineRPM / 5000);
+		engineSmoke.particleEmitter.localVelocity = new UnityEngine.Vector3(0, engineRPM / 7000f, 0);
+		engineSmoke.particleEmitter.minEmission = Mathf.Abs(engineRPM / 5000f);
+		engineSmoke.particleEmitter.maxEmission = Mathf.Abs(engineRPM / 5000f);
 		engineSmoke.particleEmitter.Emit();
 	}
 
