@@ -257,7 +257,7 @@ public class ControlTiempo : MonoBehaviour
 					timeRotulo.text = SumPoints.ToString();
 					refreshPositionTime = Time.time + 1f;
 					Raceposition.text = positionPrint.ToString();
-					if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", lap, 0)))
+					if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", playerLap, 0)))
 					{
 						lapCounter.text = RuntimeServices.op_Addition("0/", totalLaps.ToString());
 					}
@@ -274,7 +274,7 @@ public class ControlTiempo : MonoBehaviour
 		{
 			if (Input.GetKeyDown("p"))
 			{
-				if (Time.timeScale == 1f)
+				if (!paused)
 				{
 					paused = true;
 					Time.timeScale = 0f;
