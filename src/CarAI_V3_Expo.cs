@@ -835,7 +835,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                     maxTorque = 350;
             }
 
-            visionDistancia = checked ((int) (Mathf.Round(GetComponent<Rigidbody>().velocity.magnitude / 4) * 2f));
+            visionDistancia = (int) (Mathf.Round(GetComponent<Rigidbody>().velocity.magnitude / 4) * 2f);
 
             for (var hitIndex = 0; hitIndex < hits.Length; hitIndex++)
             {
@@ -858,7 +858,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                     if (direccionNormal == true)
                     {
                         if (triangleIndex > 2440)
-                            triangleIndex = checked (triangleIndex - 2420);
+                            triangleIndex = triangleIndex - 2420;
 
                         position0 =
                             RuntimeServices.GetSlice(
@@ -868,7 +868,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                                     RuntimeServices.GetSlice(
                                         triangles,
                                         string.Empty,
-                                        new object[] { checked ((triangleIndex + visionDistancia) * 3 + 0) }
+                                        new object[] { (triangleIndex + visionDistancia) * 3 + 0 }
                                     )}
                             );
 
@@ -880,7 +880,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                                     RuntimeServices.GetSlice(
                                         triangles,
                                         string.Empty,
-                                        new object[] { checked ((triangleIndex + visionDistancia) * 3 + 1) }
+                                        new object[] { (triangleIndex + visionDistancia) * 3 + 1 }
                                     )}
                             );
 
@@ -892,7 +892,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                                     RuntimeServices.GetSlice(
                                         triangles,
                                         string.Empty,
-                                        new object[] { checked ((triangleIndex + visionDistancia) * 3 + 2) }
+                                        new object[] { (triangleIndex + visionDistancia) * 3 + 2 }
                                     )}
                             );
 
@@ -916,7 +916,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                                 RuntimeServices.GetSlice(
                                     triangles,
                                     string.Empty,
-                                    new object[] { checked ((triangleIndex - visionDistancia) * 3 + 0) }
+                                    new object[] { (triangleIndex - visionDistancia) * 3 + 0 }
                                 )}
                         );
 
@@ -928,7 +928,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                                 RuntimeServices.GetSlice(
                                     triangles,
                                     string.Empty,
-                                    new object[] { checked ((triangleIndex - visionDistancia) * 3 + 1) }
+                                    new object[] { (triangleIndex - visionDistancia) * 3 + 1 }
                                 )}
                         );
 
@@ -940,7 +940,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                                 RuntimeServices.GetSlice(
                                     triangles,
                                     string.Empty,
-                                    new object[] { checked ((triangleIndex - visionDistancia) * 3 + 2) }
+                                    new object[] { (triangleIndex - visionDistancia) * 3 + 2 }
                                 )}
                         );
 

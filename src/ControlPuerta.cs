@@ -15,7 +15,7 @@ public class ControlPuerta : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		lap = checked(lap + 1);
+		lap++;
 		print(lap);
 	}
 

@@ -143,7 +143,7 @@ public class ControlTiempo : MonoBehaviour
 	public virtual void Awake()
 	{
 		startRace = false;
-		for (int i = 0; i < racers.Length; i = checked(i + 1))
+		for (int i = 0; i < racers.Length; i++)
 		{
 			ControlTiempo controlTiempo = this;
 			GameObject[] racerArray = racers;
@@ -162,7 +162,7 @@ public class ControlTiempo : MonoBehaviour
 		mensajes = new UnityScript.Lang.Array(string.Empty, "GO", "YOU LOOSE", "YOU WIN", "GET YOUR LAP", "OUT OF THE TRACK", "POSITION ONE\nX2 POINTS", "LAST LAP", "Finish", "New Track Available", "New Car Available", "POSITION ONE\nX4 POINTS", "POSITION ONE\nX6 POINTS", "B Ring", "Twister one", "Twister Two", "BR 320", "BR 370 ST", "BR 467 ST", "Normal", "Reverse");
 		listaMensajes = new UnityScript.Lang.Array();
 		UnityRuntimeServices.Invoke(listaMensajes, "Add", new object[1] { 0 }, typeof(MonoBehaviour));
-		tiempoMensaje = checked((int)(Time.time + 3f));
+		tiempoMensaje = (int)(Time.time + 3f);
 		startRaceTime = Time.time + startTime;
 		finishRace = false;
 		lapCounter.text = "0/0";
@@ -218,7 +218,7 @@ public class ControlTiempo : MonoBehaviour
 			}
 			int i = 0;
 			GameObject[] racerArray = racers;
-			for (int length = racerArray.Length; i < length; i = checked(i + 1))
+			for (int length = racerArray.Length; i < length; i++)
 			{
 				racerArray[i].BroadcastMessage("StartRaceAll", startRace);
 			}
@@ -263,7 +263,7 @@ public class ControlTiempo : MonoBehaviour
 					}
 					else
 					{
-						int displayLap = checked(playerLap + 1);
+						int displayLap = playerLap + 1;
 						lapCounter.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(displayLap.ToString(), "/"), totalLaps.ToString());
 					}
 				}
@@ -309,9 +309,9 @@ public class ControlTiempo : MonoBehaviour
 	{
 		bool isTrue = true;
 		GUI.skin = Skin;
-		object pTrack = RuntimeServices.GetSlice(this, "mensajes", new object[1] { checked(activeTrack + 13) });
-		object pCar = RuntimeServices.GetSlice(this, "mensajes", new object[1] { checked(activeCar + 16) });
-		object pD = RuntimeServices.GetSlice(this, "mensajes", new object[1] { checked(activeDirection + 19) });
+		object pTrack = RuntimeServices.GetSlice(this, "mensajes", new object[1] { activeTrack + 13 });
+		object pCar = RuntimeServices.GetSlice(this, "mensajes", new object[1] { activeCar + 16 });
+		object pD = RuntimeServices.GetSlice(this, "mensajes", new object[1] { activeDirection + 19 });
 		string pLaps = totalLaps.ToString();
 		if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", interpolatorTime, 1)) && !paused)
 		{
@@ -364,7 +364,7 @@ public class ControlTiempo : MonoBehaviour
 		{
 			if (RuntimeServices.EqualityOperator(positionPrint, 1) && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", availableTrack, 2)))
 			{
-				availableTrack = checked(activeTrack + 1);
+				availableTrack = activeTrack + 1;
 				PlayerPrefs.DeleteKey("PlayerTrack");
 				PlayerPrefs.SetInt("PlayerTrack", RuntimeServices.UnboxInt32(availableTrack));
 				UnityRuntimeServices.Invoke(listaMensajes, "Add", new object[1] { 9 }, typeof(MonoBehaviour));
@@ -430,7 +430,7 @@ public class ControlTiempo : MonoBehaviour
 				{
 					emptyIndex = i;
 				}
-				i = checked(i + 1);
+				i++;
 			}
 			if (emptyIndex > 0)
 			{
@@ -445,11 +445,11 @@ public class ControlTiempo : MonoBehaviour
 			UnityRuntimeServices.Invoke(listaMensajes, "Shift", new object[0], typeof(MonoBehaviour));
 			if (RuntimeServices.EqualityOperator(RuntimeServices.GetSlice(this, "listaMensajes", new object[1] { 0 }), 0))
 			{
-				tiempoMensaje = checked((int)Time.time);
+				tiempoMensaje = (int)Time.time;
 			}
 			else
 			{
-				tiempoMensaje = checked((int)(Time.time + 3f));
+				tiempoMensaje = (int)(Time.time + 3f);
 			}
 		}
 	}
@@ -467,7 +467,7 @@ public class ControlTiempo : MonoBehaviour
 		playerLap = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "lap"));
 		int k = 0;
 		GameObject[] racerArray = racers;
-		for (int length = racerArray.Length; k < length; k = checked(k + 1))
+		for (int length = racerArray.Length; k < length; k++)
 		{
 			object value = RuntimeServices.GetProperty(racerArray[k].GetComponent("CarAI_V3_K"), "Raceposition");
 			UnityRuntimeServices.Invoke(RacersPositions, "Add", new object[1] { value }, typeof(MonoBehaviour));
@@ -490,7 +490,7 @@ public class ControlTiempo : MonoBehaviour
 				factorPosition = RuntimeServices.InvokeBinaryOperator("op_Addition", factorPosition, 1);
 			}
 		}
-		for (int i = 0; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, RuntimeServices.GetProperty(RacersPositionsSorted, "length"))); i = checked(i + 1))
+		for (int i = 0; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, RuntimeServices.GetProperty(RacersPositionsSorted, "length"))); i++)
 		{
 			int j = 0;
 			while (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", j, RuntimeServices.GetProperty(RacersPositions, "length"))))
@@ -500,11 +500,11 @@ public class ControlTiempo : MonoBehaviour
 					GameObject[] array2 = racers;
 					if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(array2[RuntimeServices.NormalizeArrayIndex(array2, j)].GetComponent("tiempoVuelta"), "lap"), MaxLap))
 					{
-						actualPosition = RuntimeServices.InvokeBinaryOperator("op_Addition", checked(i + 1 - racers.Length), factorPosition);
+						actualPosition = RuntimeServices.InvokeBinaryOperator("op_Addition", i + 1 - racers.Length, factorPosition);
 					}
 					else
 					{
-						actualPosition = RuntimeServices.InvokeBinaryOperator("op_Addition", checked(i + 1), factorPosition);
+						actualPosition = RuntimeServices.InvokeBinaryOperator("op_Addition", i + 1, factorPosition);
 					}
 					if (j == 0)
 					{
@@ -517,7 +517,7 @@ public class ControlTiempo : MonoBehaviour
 						targetCar = j;
 					}
 				}
-				j = checked(j + 1);
+				j++;
 			}
 		}
 		UnityRuntimeServices.Invoke(RacersPositions, "Clear", new object[0], typeof(MonoBehaviour));

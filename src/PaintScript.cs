@@ -66,7 +66,7 @@ public class PaintScript : MonoBehaviour
 		Parts[0].renderer.material.color = (Color)bodyColor;
 		Parts[1].renderer.material.color = (Color)centerlineColor;
 		Parts[2].renderer.material.color = (Color)detailsColor;
-		for (int i = 2; i < Extensions.get_length(Parts); i = checked(i + 1))
+		for (int i = 2; i < Extensions.get_length(Parts); i++)
 		{
 			GameObject[] parts = Parts;
 			parts[RuntimeServices.NormalizeArrayIndex(parts, i)].renderer.material.color = new Color(RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "r")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "g")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "b")));
@@ -231,7 +231,7 @@ public class PaintScript : MonoBehaviour
 		Parts[0].renderer.material.color = (Color)bodyColor;
 		Parts[1].renderer.material.color = (Color)centerlineColor;
 		Parts[2].renderer.material.color = (Color)detailsColor;
-		for (int i = 2; i < Extensions.get_length(Parts); i = checked(i + 1))
+		for (int i = 2; i < Extensions.get_length(Parts); i++)
 		{
 			GameObject[] parts = Parts;
 			parts[RuntimeServices.NormalizeArrayIndex(parts, i)].renderer.material.color = new Color(RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "r")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "g")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "b")));
@@ -242,10 +242,10 @@ public class PaintScript : MonoBehaviour
 	{
 		PaintScript paintScript = this;
 		GUI.skin = Skin;
-		GUI.Box(new Rect(checked(Screen.width / 2 - 150), 90f, 300f, 70f), string.Empty);
+		GUI.Box(new Rect(Screen.width / 2 - 150, 90f, 300f, 70f), string.Empty);
 		GUI.Box(new Rect(5f, 155f, 110f, 100f), string.Empty);
 		GUI.Box(new Rect(5f, 290f, 110f, 70f), string.Empty);
-		GUI.Box(checked(new Rect(checked(Screen.width / 2 - 150), checked(Screen.height - 100), 300f, 50f)), "Select part to paint in the left menu\nor click COLORIZE for random colors\nUse sliders to set color selectively", (GUIStyle)"SimpleText3");
+		GUI.Box(new Rect(Screen.width / 2 - 150, Screen.height - 100, 300f, 50f), "Select part to paint in the left menu\nor click COLORIZE for random colors\nUse sliders to set color selectively", (GUIStyle)"SimpleText3");
 		GUI.Label(new Rect(5f, 155f, 100f, 32f), "Select Part", (GUIStyle)"SimpleText");
 		if (GUI.Button(new Rect(0f, 175f, 100f, 32f), "BODY", (GUIStyle)"SimpleText"))
 		{
@@ -281,18 +281,18 @@ public class PaintScript : MonoBehaviour
 		paintColorRed = color.r;
 		paintColorGreen = color.g;
 		paintColorBlue = color.b;
-		paintColorRed = GUI.HorizontalSlider(new Rect(checked(Screen.width / 2 - 24), 100f, 128f, 15f), paintColorRed, 0f, 1f);
+		paintColorRed = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 100f, 128f, 15f), paintColorRed, 0f, 1f);
 		GUI.Label(new Rect(240f, 84f, 30f, 50f), RuntimeServices.op_Addition("Red: ", Mathf.Round(paintColorRed * 10f).ToString()), (GUIStyle)"SimpleText");
-		paintColorGreen = GUI.HorizontalSlider(new Rect(checked(Screen.width / 2 - 24), 120f, 128f, 15f), paintColorGreen, 0f, 1f);
+		paintColorGreen = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 120f, 128f, 15f), paintColorGreen, 0f, 1f);
 		GUI.Label(new Rect(240f, 102f, 30f, 50f), RuntimeServices.op_Addition("Green: ", Mathf.Round(paintColorGreen * 10f).ToString()), (GUIStyle)"SimpleText");
-		paintColorBlue = GUI.HorizontalSlider(new Rect(checked(Screen.width / 2 - 24), 140f, 128f, 15f), paintColorBlue, 0f, 1f);
+		paintColorBlue = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 140f, 128f, 15f), paintColorBlue, 0f, 1f);
 		GUI.Label(new Rect(240f, 120f, 30f, 50f), RuntimeServices.op_Addition("Blue: ", Mathf.Round(paintColorBlue * 10f).ToString()), (GUIStyle)"SimpleText");
 		if (!RuntimeServices.EqualityOperator(activePart, -1))
 		{
 			GameObject[] parts2 = Parts;
 			parts2[RuntimeServices.NormalizeArrayIndex(parts2, RuntimeServices.UnboxInt32(activePart))].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
 			Color color2 = Parts[2].renderer.material.color;
-			for (int i = 2; i < Extensions.get_length(Parts); i = checked(i + 1))
+			for (int i = 2; i < Extensions.get_length(Parts); i++)
 			{
 				GameObject[] parts3 = Parts;
 				parts3[RuntimeServices.NormalizeArrayIndex(parts3, i)].renderer.material.color = new Color(color2.r, color2.g, color2.b);
@@ -306,7 +306,7 @@ public class PaintScript : MonoBehaviour
 	public void randomColors()
 	{
 		Parts = (GameObject[])GameObject.FindGameObjectsWithTag("Color");
-		for (int i = 0; i < 3; i = checked(i + 1))
+		for (int i = 0; i < 3; i++)
 		{
 			paintColorRed = UnityEngine.Random.Range(0f, 1f);
 			paintColorGreen = UnityEngine.Random.Range(0f, 1f);
@@ -315,7 +315,7 @@ public class PaintScript : MonoBehaviour
 			parts[RuntimeServices.NormalizeArrayIndex(parts, i)].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
 		}
 		Color color = Parts[2].renderer.material.color;
-		for (int j = 2; j < Extensions.get_length(Parts); j = checked(j + 1))
+		for (int j = 2; j < Extensions.get_length(Parts); j++)
 		{
 			GameObject[] parts2 = Parts;
 			parts2[RuntimeServices.NormalizeArrayIndex(parts2, j)].renderer.material.color = new Color(color.r, color.g, color.b);

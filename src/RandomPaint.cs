@@ -32,7 +32,7 @@ public class RandomPaint : MonoBehaviour
             paintColorBlue = UnityEngine.Random.Range(0f, 1f);
             var slot = RuntimeServices.NormalizeArrayIndex(Parts, index);
             Parts[slot].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
-            index = checked(index + 1);
+            index++;
         }
 
         // Parts needs at least four entries, or this index is out of range.
@@ -42,7 +42,7 @@ public class RandomPaint : MonoBehaviour
         {
             var slot = RuntimeServices.NormalizeArrayIndex(Parts, partIndex);
             Parts[slot].renderer.material.color = new Color(baseColor.r, baseColor.g, baseColor.b);
-            partIndex = checked(partIndex + 1);
+            partIndex++;
         }
     }
 

@@ -75,7 +75,7 @@ public class RestartWhenStuck : MonoBehaviour
         while (index < count)
         {
             totalRpm += Mathf.Abs(((WheelCollider)allWheels[index]).rpm);
-            index = checked(index + 1);
+            index++;
         }
 
         // Averages absolute rpm over the wheels; for example rpms 30, -10, 0, 0 give 40 / 4 = 10,
@@ -100,7 +100,7 @@ public class RestartWhenStuck : MonoBehaviour
         while (index < count)
         {
             if (((WheelCollider)allWheels[index]).isGrounded) return true;
-            index = checked(index + 1);
+            index++;
         }
 
         return false;

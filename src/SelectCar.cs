@@ -95,7 +95,7 @@ public class SelectCar : MonoBehaviour
                         objects[index].renderer.material.shader = Shader.Find("Specular");
                     else
                         objects[index].renderer.material.shader = Shader.Find("Reflective/Specular");
-            index = checked(index + 1);
+            index++;
         }
     }
 
@@ -120,7 +120,7 @@ public class SelectCar : MonoBehaviour
                 tmpS = 1;
             }
 
-            if (GUI.Button(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height - 50), checked(400), checked(50)), "continue") && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", availableCar2, -1)))
+            if (GUI.Button(new Rect(Screen.width / 2 - 200, Screen.height - 50, 400, 50), "continue") && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", availableCar2, -1)))
             {
                 var target = pasarela;
                 var isMissing = noObject != null ? 0 : 1;
@@ -136,7 +136,7 @@ public class SelectCar : MonoBehaviour
         }
         else
         {
-            GUI.Label(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height - 70), checked(400), checked(50)), "loading", "Loading");
+            GUI.Label(new Rect(Screen.width / 2 - 200, Screen.height - 70, 400, 50), "loading", "Loading");
             // Stream progress is a 0..1 fraction scaled to a whole percent; for example 0.437
             // becomes 44.
             var progress = Mathf.Round(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.Invoke(typeof(Application), "GetStreamProgressForLevel", new object[]
@@ -144,7 +144,7 @@ public class SelectCar : MonoBehaviour
                 nextLevel
             }), 100)));
             var progressText = progress.ToString();
-            GUI.Box(new Rect(checked(Screen.width / 2 - 30), checked(Screen.height - 30), checked(60), checked(25)), progressText, "label3");
+            GUI.Box(new Rect(Screen.width / 2 - 30, Screen.height - 30, 60, 25), progressText, "label3");
         }
     }
 

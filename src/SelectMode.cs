@@ -89,24 +89,24 @@ public class SelectMode : MonoBehaviour
     public void OnGUI()
     {
         GUI.skin = Skin;
-        GUI.Label(new Rect(checked(Screen.width / 2 - 160), checked(Screen.height / 2 - 100), checked(150), checked(60)), "Player Name");
+        GUI.Label(new Rect(Screen.width / 2 - 160, Screen.height / 2 - 100, 150, 60), "Player Name");
         // The field caps the name at 10 characters and returns the edited text on each GUI pass,
         // so playerName always holds what is typed.
-        playerName = GUI.TextField(new Rect(checked(Screen.width / 2 + 10), checked(Screen.height / 2 - 90), checked(150), checked(30)), (string) RuntimeServices.Coerce(playerName, typeof(string)), 10);
-        GUI.Label(new Rect(checked(Screen.width / 2 - 160), checked(Screen.height / 2 - 60), checked(150), checked(60)), "Points");
+        playerName = GUI.TextField(new Rect(Screen.width / 2 + 10, Screen.height / 2 - 90, 150, 30), (string) RuntimeServices.Coerce(playerName, typeof(string)), 10);
+        GUI.Label(new Rect(Screen.width / 2 - 160, Screen.height / 2 - 60, 150, 60), "Points");
         UnityRuntimeServices.Invoke(typeof(GUI), "Box", new object[]
         {
-            new Rect(checked(Screen.width / 2 + 10), checked(Screen.height / 2 - 50), checked(150), checked(30)),
+            new Rect(Screen.width / 2 + 10, Screen.height / 2 - 50, 150, 30),
             points
         }, typeof(MonoBehaviour));
-        GUI.Label(new Rect(checked(Screen.width / 2 - 75), checked((Screen.height / 2)), checked(150), checked(60)), "Select Mode", "label2");
-        if (GUI.Button(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height / 2 + 70), checked(400), checked(30)), "Instant Race", "label4")) activeMode = 1;
+        GUI.Label(new Rect(Screen.width / 2 - 75, Screen.height / 2, 150, 60), "Select Mode", "label2");
+        if (GUI.Button(new Rect(Screen.width / 2 - 200, Screen.height / 2 + 70, 400, 30), "Instant Race", "label4")) activeMode = 1;
         // The bracketed label marks the selected mode; for any other mode, a demo label is drawn
         // 30 pixels higher.
         if (RuntimeServices.EqualityOperator(activeMode, 1))
-            GUI.Label(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height / 2 + 70), checked(400), checked(30)), "[ Instant Race ]", "label3");
+            GUI.Label(new Rect(Screen.width / 2 - 200, Screen.height / 2 + 70, 400, 30), "[ Instant Race ]", "label3");
         else
-            GUI.Label(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height / 2 + 40), checked(400), checked(30)), "[ demo ]", "label3");
+            GUI.Label(new Rect(Screen.width / 2 - 200, Screen.height / 2 + 40, 400, 30), "[ demo ]", "label3");
         // passTest is read from a GraphicTest component on the object named Test on every GUI
         // pass.
         passTest = RuntimeServices.UnboxBoolean(RuntimeServices.GetProperty(RuntimeServices.Invoke(Test, "GetComponent", new object[]
@@ -125,7 +125,7 @@ public class SelectMode : MonoBehaviour
                     tmpS = 1;
                 }
 
-                if (GUI.Button(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height - 50), checked(400), checked(50)), "continue"))
+                if (GUI.Button(new Rect(Screen.width / 2 - 200, Screen.height - 50, 400, 50), "continue"))
                 {
                     // The mode is broadcast before the name check, so PasaVariables records it
                     // even when no level is loaded.
@@ -149,15 +149,15 @@ public class SelectMode : MonoBehaviour
         }
         else
         {
-            GUI.Label(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height - 70), checked(400), checked(50)), "loading", "loading");
+            GUI.Label(new Rect(Screen.width / 2 - 200, Screen.height - 70, 400, 50), "loading", "loading");
             // Progress is shown as a whole percent; for example 0.25 becomes 25.
             var progress = (Mathf.Round(Application.GetStreamProgressForLevel(nextLevel) * 100));
             var progressText = progress.ToString();
-            GUI.Box(new Rect(checked(Screen.width / 2 - 30), checked(Screen.height - 30), checked(60), checked(25)), progressText, "label3");
+            GUI.Box(new Rect(Screen.width / 2 - 30, Screen.height - 30, 60, 25), progressText, "label3");
         }
 
         if (noname)
-            GUI.Box(new Rect(checked(Screen.width / 2 - 150), checked(Screen.height - 100), checked(300), checked(30)), "Player name needed");
+            GUI.Box(new Rect(Screen.width / 2 - 150, Screen.height - 100, 300, 30), "Player name needed");
     }
 
     public void Main()

@@ -67,7 +67,7 @@ public class SelectTrack : MonoBehaviour
     {
         GUI.skin = Skin;
         // Back is drawn before the streaming check, so it works while the level is still loading.
-        if (GUI.Button(new Rect(checked(50), checked(Screen.height - 50), checked(50), checked(50)), "back", "button2"))
+        if (GUI.Button(new Rect(50, Screen.height - 50, 50, 50), "back", "button2"))
             Application.LoadLevel(1);
         if (Application.CanStreamedLevelBeLoaded(nextLevel))
         {
@@ -77,7 +77,7 @@ public class SelectTrack : MonoBehaviour
                 tmpS = 1;
             }
 
-            if (GUI.Button(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height - 50), checked(400), checked(50)), "continue"))
+            if (GUI.Button(new Rect(Screen.width / 2 - 200, Screen.height - 50, 400, 50), "continue"))
             {
                 // Continue does nothing unless the track index is above -1.
                 if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", availableTrack2, -1)))
@@ -89,10 +89,10 @@ public class SelectTrack : MonoBehaviour
         }
         else
         {
-            GUI.Label(new Rect(checked(Screen.width / 2 - 200), checked(Screen.height - 70), checked(400), checked(50)), "loading", "Loading");
+            GUI.Label(new Rect(Screen.width / 2 - 200, Screen.height - 70, 400, 50), "loading", "Loading");
             var progress = (Mathf.Round(Application.GetStreamProgressForLevel(nextLevel) * 100));
             var progressText = progress.ToString();
-            GUI.Box(new Rect(checked(Screen.width / 2 - 30), checked(Screen.height - 30), checked(60), checked(25)), progressText, "label3");
+            GUI.Box(new Rect(Screen.width / 2 - 30, Screen.height - 30, 60, 25), progressText, "label3");
         }
     }
 

@@ -33,7 +33,7 @@ public class Semaforo : MonoBehaviour
 
         // Frame is elapsed time divided by the interval, wrapped by the count; at 1.0 s with 0.33
         // s and 3 textures, 1.0 / 0.33 = 3.03 truncates to 3, and 3 % 3 = 0.
-        var frame = checked((int) (Time.time / changeInterval));
+        var frame = (int) (Time.time / changeInterval);
         frame %= Extensions.get_length(textures);
         var material = this.renderer.material;
         material.mainTexture = textures[RuntimeServices.NormalizeArrayIndex(textures, frame)];
