@@ -257,14 +257,14 @@ public class ControlTiempo : MonoBehaviour
 					timeRotulo.text = SumPoints.ToString();
 					refreshPositionTime = Time.time + 1f;
 					Raceposition.text = positionPrint.ToString();
-					if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", playerLap, 0)))
+					if (playerLap < 0)
 					{
-						lapCounter.text = RuntimeServices.op_Addition("0/", totalLaps.ToString());
+						lapCounter.text = "0/" + totalLaps.ToString();
 					}
 					else
 					{
 						int displayLap = playerLap + 1;
-						lapCounter.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(displayLap.ToString(), "/"), totalLaps.ToString());
+						lapCounter.text = displayLap.ToString() + "/" + totalLaps.ToString();
 					}
 				}
 			}
@@ -532,9 +532,9 @@ public class ControlTiempo : MonoBehaviour
 		int seconds = totalSeconds % 60;
 		int tenths = (int)RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", time, 10));
 		tenths %= 10;
-		string text = RuntimeServices.op_Addition(minutes.ToString(), ":");
-		text = RuntimeServices.op_Addition(text, seconds.ToString());
-		return RuntimeServices.op_Addition(text, RuntimeServices.op_Addition(":", tenths.ToString()));
+		string text = minutes.ToString() + ":";
+		text = text + seconds.ToString();
+		return text + ":" + tenths.ToString();
 	}
 
 	public virtual void Main()

@@ -282,11 +282,11 @@ public class PaintScript : MonoBehaviour
 		paintColorGreen = color.g;
 		paintColorBlue = color.b;
 		paintColorRed = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 100f, 128f, 15f), paintColorRed, 0f, 1f);
-		GUI.Label(new Rect(240f, 84f, 30f, 50f), RuntimeServices.op_Addition("Red: ", Mathf.Round(paintColorRed * 10f).ToString()), (GUIStyle)"SimpleText");
+		GUI.Label(new Rect(240f, 84f, 30f, 50f), "Red: " + Mathf.Round(paintColorRed * 10f).ToString(), (GUIStyle)"SimpleText");
 		paintColorGreen = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 120f, 128f, 15f), paintColorGreen, 0f, 1f);
-		GUI.Label(new Rect(240f, 102f, 30f, 50f), RuntimeServices.op_Addition("Green: ", Mathf.Round(paintColorGreen * 10f).ToString()), (GUIStyle)"SimpleText");
+		GUI.Label(new Rect(240f, 102f, 30f, 50f), "Green: " + Mathf.Round(paintColorGreen * 10f).ToString(), (GUIStyle)"SimpleText");
 		paintColorBlue = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 140f, 128f, 15f), paintColorBlue, 0f, 1f);
-		GUI.Label(new Rect(240f, 120f, 30f, 50f), RuntimeServices.op_Addition("Blue: ", Mathf.Round(paintColorBlue * 10f).ToString()), (GUIStyle)"SimpleText");
+		GUI.Label(new Rect(240f, 120f, 30f, 50f), "Blue: " + Mathf.Round(paintColorBlue * 10f).ToString(), (GUIStyle)"SimpleText");
 		if (!RuntimeServices.EqualityOperator(activePart, -1))
 		{
 			GameObject[] parts2 = Parts;

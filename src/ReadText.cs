@@ -28,7 +28,7 @@ public class ReadText : MonoBehaviour
             sr.Close();
         }
         else
-            Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Could not Open the file: ", file), " for reading."));
+            Debug.Log("Could not Open the file: " + file + " for reading.");
     }
 
     public void Main()

@@ -107,9 +107,9 @@ public class SelectTrack : MonoBehaviour
         var seconds = totalSeconds % 60;
         var scaled = (int)RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", time, 10));
         var tenths = scaled % 10;
-        var text = RuntimeServices.op_Addition(minutes.ToString(), ":");
-        text = RuntimeServices.op_Addition(text, seconds.ToString());
-        text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition(":", tenths.ToString()));
+        var text = minutes.ToString() + ":";
+        text = text + seconds.ToString();
+        text = text + ":" + tenths.ToString();
         return text;
     }
 
