@@ -341,7 +341,7 @@ public class CarAI_V3_Expo : MonoBehaviour
         wheels = new WheelData[4];
 
         for (index = 0; index < 4; index++)
-            wheels[RuntimeServices.NormalizeArrayIndex(wheels, index)] = new WheelData();
+            wheels[index] = new WheelData();
 
         wheels[0].graphic = wheelFL;
 

@@ -145,11 +145,8 @@ public class ControlTiempo : MonoBehaviour
 		startRace = false;
 		for (int i = 0; i < racers.Length; i++)
 		{
-			ControlTiempo controlTiempo = this;
-			GameObject[] racerArray = racers;
-			controlTiempo.racerScript = racerArray[RuntimeServices.NormalizeArrayIndex(racerArray, i)].GetComponent("CarAI_V3_K");
-			racerArray = racers;
-			racerArray[RuntimeServices.NormalizeArrayIndex(racerArray, i)].BroadcastMessage("StartRaceAll", startRace);
+			racerScript = racers[i].GetComponent("CarAI_V3_K");
+			racers[i].BroadcastMessage("StartRaceAll", startRace);
 		}
 		carPlayer = 0;
 		tmp = 0;
@@ -216,11 +213,9 @@ public class ControlTiempo : MonoBehaviour
 				UnityRuntimeServices.Invoke(listaMensajes, "Add", new object[1] { 1 }, typeof(MonoBehaviour));
 				tmp = 1;
 			}
-			int i = 0;
-			GameObject[] racerArray = racers;
-			for (int length = racerArray.Length; i < length; i++)
+			for (int i = 0; i < racers.Length; i++)
 			{
-				racerArray[i].BroadcastMessage("StartRaceAll", startRace);
+				racers[i].BroadcastMessage("StartRaceAll", startRace);
 			}
 		}
 		controlTiempo.ControlRacePositions();
@@ -465,14 +460,12 @@ public class ControlTiempo : MonoBehaviour
 		SumPoints = RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "tempPoints");
 		StartPanel = RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "start");
 		playerLap = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "lap"));
-		int k = 0;
-		GameObject[] racerArray = racers;
-		for (int length = racerArray.Length; k < length; k++)
+		for (int k = 0; k < racers.Length; k++)
 		{
-			object value = RuntimeServices.GetProperty(racerArray[k].GetComponent("CarAI_V3_K"), "Raceposition");
+			object value = RuntimeServices.GetProperty(racers[k].GetComponent("CarAI_V3_K"), "Raceposition");
 			UnityRuntimeServices.Invoke(RacersPositions, "Add", new object[1] { value }, typeof(MonoBehaviour));
 			UnityRuntimeServices.Invoke(RacersPositionsSorted, "Add", new object[1] { value }, typeof(MonoBehaviour));
-			lap = RuntimeServices.GetProperty(racerArray[k].GetComponent("tiempoVuelta"), "lap");
+			lap = RuntimeServices.GetProperty(racers[k].GetComponent("tiempoVuelta"), "lap");
 			UnityRuntimeServices.Invoke(LapList, "Add", new object[1] { lap }, typeof(MonoBehaviour));
 		}
 		UnityRuntimeServices.Invoke(RacersPositionsSorted, "Sort", new object[0], typeof(MonoBehaviour));
@@ -497,8 +490,7 @@ public class ControlTiempo : MonoBehaviour
 			{
 				if (RuntimeServices.EqualityOperator(RuntimeServices.GetSlice(this, "RacersPositionsSorted", new object[1] { i }), RuntimeServices.GetSlice(this, "RacersPositions", new object[1] { j })))
 				{
-					GameObject[] array2 = racers;
-					if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(array2[RuntimeServices.NormalizeArrayIndex(array2, j)].GetComponent("tiempoVuelta"), "lap"), MaxLap))
+					if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(racers[j].GetComponent("tiempoVuelta"), "lap"), MaxLap))
 					{
 						actualPosition = RuntimeServices.InvokeBinaryOperator("op_Addition", i + 1 - racers.Length, factorPosition);
 					}
@@ -510,8 +502,7 @@ public class ControlTiempo : MonoBehaviour
 					{
 						positionPrint = actualPosition;
 					}
-					GameObject[] array3 = racers;
-					array3[RuntimeServices.NormalizeArrayIndex(array3, j)].BroadcastMessage("SetRacePosition", actualPosition);
+					racers[j].BroadcastMessage("SetRacePosition", actualPosition);
 					if (RuntimeServices.EqualityOperator(actualPosition, 1))
 					{
 						targetCar = j;

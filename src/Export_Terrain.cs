@@ -37,7 +37,7 @@ public partial class Export_Terrain : MonoBehaviour
 		Vector3 terrainSize = terrain.terrainData.size;
 		// The enum's integer value n gives a sampling step of 2^n heightmap samples, so a value of
 		// 2 gives resolution 4.
-		float resolution = Mathf.Pow(2, UnityBuiltins.parseInt((int)saveResolution));
+		float resolution = Mathf.Pow(2, (int)saveResolution);
 		// Turns terrain size into per-vertex spacing: 513 samples over 1000 units gives 1000/512 ≈
 		// 1.953 units between neighbours, times the step; heights keep the terrain's full height.
 		terrainSize = new Vector3(terrainSize.x / (terrainWidth - 1) * resolution, terrainSize.y, terrainSize.z / (terrainHeight - 1) * resolution);
@@ -68,7 +68,7 @@ public partial class Export_Terrain : MonoBehaviour
 			{
 				// Vertices are stored row-major with index = row*terrainWidth + column, and the
 				// face loops below rely on that layout.
-				tVertices[(x * terrainWidth) + z] = Vector3.Scale(terrainSize, new Vector3(z, RuntimeServices.UnboxSingle(tData.GetValue(new int[]{(int)(z * resolution), (int)(x * resolution)})), x));
+				tVertices[(x * terrainWidth) + z] = Vector3.Scale(terrainSize, new Vector3(z, tData[(int)(z * resolution), (int)(x * resolution)], x));
 				tUV[(x * terrainWidth) + z] = Vector2.Scale(new Vector2(z * resolution, x * resolution), uvScale);
 			}
 		}

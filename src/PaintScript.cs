@@ -66,10 +66,9 @@ public class PaintScript : MonoBehaviour
 		Parts[0].renderer.material.color = (Color)bodyColor;
 		Parts[1].renderer.material.color = (Color)centerlineColor;
 		Parts[2].renderer.material.color = (Color)detailsColor;
-		for (int i = 2; i < Extensions.get_length(Parts); i++)
+		for (int i = 2; i < Parts.Length; i++)
 		{
-			GameObject[] parts = Parts;
-			parts[RuntimeServices.NormalizeArrayIndex(parts, i)].renderer.material.color = new Color(RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "r")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "g")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "b")));
+			Parts[i].renderer.material.color = new Color(RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "r")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "g")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "b")));
 		}
 		bodyColor0 = Parts[0].renderer.material.color;
 		centerlineColor0 = Parts[1].renderer.material.color;
@@ -231,10 +230,9 @@ public class PaintScript : MonoBehaviour
 		Parts[0].renderer.material.color = (Color)bodyColor;
 		Parts[1].renderer.material.color = (Color)centerlineColor;
 		Parts[2].renderer.material.color = (Color)detailsColor;
-		for (int i = 2; i < Extensions.get_length(Parts); i++)
+		for (int i = 2; i < Parts.Length; i++)
 		{
-			GameObject[] parts = Parts;
-			parts[RuntimeServices.NormalizeArrayIndex(parts, i)].renderer.material.color = new Color(RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "r")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "g")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "b")));
+			Parts[i].renderer.material.color = new Color(RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "r")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "g")), RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(detailsColor, "b")));
 		}
 	}
 
@@ -276,8 +274,7 @@ public class PaintScript : MonoBehaviour
 			colorize = true;
 			paintScript.randomColors();
 		}
-		GameObject[] parts = Parts;
-		Color color = parts[RuntimeServices.NormalizeArrayIndex(parts, RuntimeServices.UnboxInt32(activePart))].renderer.material.color;
+		Color color = Parts[RuntimeServices.NormalizeArrayIndex(Parts, RuntimeServices.UnboxInt32(activePart))].renderer.material.color;
 		paintColorRed = color.r;
 		paintColorGreen = color.g;
 		paintColorBlue = color.b;
@@ -289,13 +286,11 @@ public class PaintScript : MonoBehaviour
 		GUI.Label(new Rect(240f, 120f, 30f, 50f), "Blue: " + Mathf.Round(paintColorBlue * 10f).ToString(), (GUIStyle)"SimpleText");
 		if (!RuntimeServices.EqualityOperator(activePart, -1))
 		{
-			GameObject[] parts2 = Parts;
-			parts2[RuntimeServices.NormalizeArrayIndex(parts2, RuntimeServices.UnboxInt32(activePart))].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
+			Parts[RuntimeServices.NormalizeArrayIndex(Parts, RuntimeServices.UnboxInt32(activePart))].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
 			Color color2 = Parts[2].renderer.material.color;
-			for (int i = 2; i < Extensions.get_length(Parts); i++)
+			for (int i = 2; i < Parts.Length; i++)
 			{
-				GameObject[] parts3 = Parts;
-				parts3[RuntimeServices.NormalizeArrayIndex(parts3, i)].renderer.material.color = new Color(color2.r, color2.g, color2.b);
+				Parts[i].renderer.material.color = new Color(color2.r, color2.g, color2.b);
 			}
 			bodyColor0 = Parts[0].renderer.material.color;
 			centerlineColor0 = Parts[1].renderer.material.color;
@@ -311,14 +306,12 @@ public class PaintScript : MonoBehaviour
 			paintColorRed = UnityEngine.Random.Range(0f, 1f);
 			paintColorGreen = UnityEngine.Random.Range(0f, 1f);
 			paintColorBlue = UnityEngine.Random.Range(0f, 1f);
-			GameObject[] parts = Parts;
-			parts[RuntimeServices.NormalizeArrayIndex(parts, i)].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
+			Parts[i].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
 		}
 		Color color = Parts[2].renderer.material.color;
-		for (int j = 2; j < Extensions.get_length(Parts); j++)
+		for (int j = 2; j < Parts.Length; j++)
 		{
-			GameObject[] parts2 = Parts;
-			parts2[RuntimeServices.NormalizeArrayIndex(parts2, j)].renderer.material.color = new Color(color.r, color.g, color.b);
+			Parts[j].renderer.material.color = new Color(color.r, color.g, color.b);
 		}
 		bodyColor0 = Parts[0].renderer.material.color;
 		centerlineColor0 = Parts[1].renderer.material.color;

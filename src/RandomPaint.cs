@@ -23,25 +23,23 @@ public class RandomPaint : MonoBehaviour
     public void Start()
     {
         var index = 0;
-        while (index < Extensions.get_length(Parts))
+        while (index < Parts.Length)
         {
             // Each channel is drawn independently in 0..1, so any RGB colour can result; alpha
             // stays at Color's default of 1.
             paintColorRed = UnityEngine.Random.Range(0f, 1f);
             paintColorGreen = UnityEngine.Random.Range(0f, 1f);
             paintColorBlue = UnityEngine.Random.Range(0f, 1f);
-            var slot = RuntimeServices.NormalizeArrayIndex(Parts, index);
-            Parts[slot].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
+            Parts[index].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
             index++;
         }
 
         // Parts needs at least four entries, or this index is out of range.
         var baseColor = Parts[3].renderer.material.color;
         var partIndex = 3;
-        while (partIndex < Extensions.get_length(Parts))
+        while (partIndex < Parts.Length)
         {
-            var slot = RuntimeServices.NormalizeArrayIndex(Parts, partIndex);
-            Parts[slot].renderer.material.color = new Color(baseColor.r, baseColor.g, baseColor.b);
+            Parts[partIndex].renderer.material.color = new Color(baseColor.r, baseColor.g, baseColor.b);
             partIndex++;
         }
     }

@@ -26,7 +26,7 @@ public class Semaforo : MonoBehaviour
     {
         // An empty array returns early, which avoids the modulo by zero below and keeps the
         // current texture.
-        if (Extensions.get_length(textures) == 0)
+        if (textures.Length == 0)
         {
             return;
         }
@@ -34,7 +34,7 @@ public class Semaforo : MonoBehaviour
         // Frame is elapsed time divided by the interval, wrapped by the count; at 1.0 s with 0.33
         // s and 3 textures, 1.0 / 0.33 = 3.03 truncates to 3, and 3 % 3 = 0.
         var frame = (int) (Time.time / changeInterval);
-        frame %= Extensions.get_length(textures);
+        frame %= textures.Length;
         var material = this.renderer.material;
         material.mainTexture = textures[RuntimeServices.NormalizeArrayIndex(textures, frame)];
     }
