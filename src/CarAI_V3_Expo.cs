@@ -290,43 +290,23 @@ public class CarAI_V3_Expo : MonoBehaviour
 
         int indice;
 
-        float springs1;
-
         JointSpring spring;
-
-        float springs2;
 
         JointSpring spring0;
 
-        float forwFrictionFW1;
-
         WheelFrictionCurve forwardFriction;
-
-        float forwFrictionFW2;
 
         WheelFrictionCurve forwardFriction0;
 
-        float forwFrictionBW1;
-
         WheelFrictionCurve forwardFriction1;
-
-        float forwFrictionBW2;
 
         WheelFrictionCurve forwardFriction2;
 
-        float sideFrictionFW1;
-
         WheelFrictionCurve sidewaysFriction;
-
-        float sideFrictionFW2;
 
         WheelFrictionCurve sidewaysFriction0;
 
-        float sideFrictionBW1;
-
         WheelFrictionCurve sidewaysFriction1;
-
-        float sideFrictionBW2;
 
         WheelFrictionCurve sidewaysFriction2;
 
@@ -371,84 +351,64 @@ public class CarAI_V3_Expo : MonoBehaviour
 
             wheels[indice].coll.suspensionDistance = suspensionDistance;
 
-            springs1 = springs;
-
             spring = wheels[indice].coll.suspensionSpring;
 
-            spring.spring = springs1;
+            spring.spring = springs;
 
             wheels[indice].coll.suspensionSpring = spring;
 
-            springs2 = dampers;
-
             spring0 = wheels[indice].coll.suspensionSpring;
 
-            spring0.damper = springs2;
+            spring0.damper = dampers;
 
             wheels[indice].coll.suspensionSpring = spring0;
         }
 
-        forwFrictionFW1 = forwFrictionFW;
-
         forwardFriction = wheels[0].coll.forwardFriction;
 
-        forwardFriction.stiffness = forwFrictionFW1;
+        forwardFriction.stiffness = forwFrictionFW;
 
         wheels[0].coll.forwardFriction = forwardFriction;
 
-        forwFrictionFW2 = forwFrictionFW;
-
         forwardFriction0 = wheels[1].coll.forwardFriction;
 
-        forwardFriction0.stiffness = forwFrictionFW2;
+        forwardFriction0.stiffness = forwFrictionFW;
 
         wheels[1].coll.forwardFriction = forwardFriction0;
 
-        forwFrictionBW1 = forwFrictionBW;
-
         forwardFriction1 = wheels[2].coll.forwardFriction;
 
-        forwardFriction1.stiffness = forwFrictionBW1;
+        forwardFriction1.stiffness = forwFrictionBW;
 
         wheels[2].coll.forwardFriction = forwardFriction1;
 
-        forwFrictionBW2 = forwFrictionBW;
-
         forwardFriction2 = wheels[3].coll.forwardFriction;
 
-        forwardFriction2.stiffness = forwFrictionBW2;
+        forwardFriction2.stiffness = forwFrictionBW;
 
         wheels[3].coll.forwardFriction = forwardFriction2;
 
-        sideFrictionFW1 = sideFrictionFW;
-
         sidewaysFriction = wheels[0].coll.sidewaysFriction;
 
-        sidewaysFriction.stiffness = sideFrictionFW1;
+        sidewaysFriction.stiffness = sideFrictionFW;
 
         wheels[0].coll.sidewaysFriction = sidewaysFriction;
 
-        sideFrictionFW2 = sideFrictionFW;
-
         sidewaysFriction0 = wheels[1].coll.sidewaysFriction;
 
-        sidewaysFriction0.stiffness = sideFrictionFW2;
+        sidewaysFriction0.stiffness = sideFrictionFW;
 
         wheels[1].coll.sidewaysFriction = sidewaysFriction0;
 
-        sideFrictionBW1 = sideFrictionBW;
-
         sidewaysFriction1 = wheels[2].coll.sidewaysFriction;
 
-        sidewaysFriction1.stiffness = sideFrictionBW1;
+        sidewaysFriction1.stiffness = sideFrictionBW;
 
         wheels[2].coll.sidewaysFriction = sidewaysFriction1;
 
-        sideFrictionBW2 = sideFrictionBW;
-
         sidewaysFriction2 = wheels[3].coll.sidewaysFriction;
 
-        sidewaysFriction2.stiffness = sideFrictionBW2;
+        sidewaysFriction2.stiffness = sideFrictionBW;
 
         wheels[3].coll.sidewaysFriction = sidewaysFriction2;
 
@@ -476,8 +436,6 @@ public class CarAI_V3_Expo : MonoBehaviour
     public void UpdateWheels()
     {
         WheelHit hit;
-
-        WheelCollider ruedaGround;
 
         onGround = false;
 
@@ -522,13 +480,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                 new Vector2(RuntimeServices.UnboxSingle(giroRueda), 0)
             );
 
-            hit = default (WheelHit);
-
-            ruedaGround = null;
-
-            ruedaGround = wheel.coll;
-
-            if (ruedaGround.GetGroundHit(out hit))
+            if (wheel.coll.GetGroundHit(out hit))
             {
                 if (hit.collider.tag == "Asfalt")
                     onGround = true;
@@ -746,8 +698,6 @@ public class CarAI_V3_Expo : MonoBehaviour
     {
         if (!RuntimeServices.EqualityOperator(lastPos, null))
         {
-            var pos = lastPos;
-
             if (outOfTrack == true)
             {
                 if (outOftrackTrigger == 0)
@@ -767,7 +717,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                         0
                     );
 
-                    transform.position = (Vector3) pos;
+                    transform.position = (Vector3) lastPos;
 
                     transform.rotation = Quaternion.FromToRotation(
                         -Vector3.forward,

@@ -449,13 +449,11 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 			wheel.originalRotation = wheel.graphic.localRotation;
 
 			// Modificacion
-			int spring = springs;
 			UnityEngine.JointSpring js = wheel.coll.suspensionSpring;
-			js.spring = spring;
+			js.spring = springs;
 			wheel.coll.suspensionSpring = js;
-			int damper = dampers;
 			UnityEngine.JointSpring js2 = wheel.coll.suspensionSpring;
-			js2.damper = damper;
+			js2.damper = dampers;
 			wheel.coll.suspensionSpring = js2;
 		}
 
@@ -465,38 +463,30 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 		wheels[2].coll.suspensionDistance = rearForSus2;
 		wheels[3].coll.suspensionDistance = rearForSus2;
 
-		float forwardFrictionFW = forwFrictionFW;
 		UnityEngine.WheelFrictionCurve ffc = wheels[0].coll.forwardFriction;
-		ffc.stiffness = forwardFrictionFW;
+		ffc.stiffness = forwFrictionFW;
 		wheels[0].coll.forwardFriction = ffc;
-		float forwardFrictionFWRIGHT = forwFrictionFW;
 		UnityEngine.WheelFrictionCurve ffc2 = wheels[1].coll.forwardFriction;
-		ffc2.stiffness = forwardFrictionFWRIGHT;
+		ffc2.stiffness = forwFrictionFW;
 		wheels[1].coll.forwardFriction = ffc2;
-		float forwardFrictionBW = forwFrictionBW;
 		UnityEngine.WheelFrictionCurve ffc3 = wheels[2].coll.forwardFriction;
-		ffc3.stiffness = forwardFrictionBW;
+		ffc3.stiffness = forwFrictionBW;
 		wheels[2].coll.forwardFriction = ffc3;
-		float forwardFrictionBWRIGHT = forwFrictionBW;
 		UnityEngine.WheelFrictionCurve ffc4 = wheels[3].coll.forwardFriction;
-		ffc4.stiffness = forwardFrictionBWRIGHT;
+		ffc4.stiffness = forwFrictionBW;
 		wheels[3].coll.forwardFriction = ffc4;
 
-		float sidewaysFriction = sideFrictionFW;
 		UnityEngine.WheelFrictionCurve sfc = wheels[0].coll.sidewaysFriction;
-		sfc.stiffness = sidewaysFriction;
+		sfc.stiffness = sideFrictionFW;
 		wheels[0].coll.sidewaysFriction = sfc;
-		float sidewaysFrictionRIGHT = sideFrictionFW;
 		UnityEngine.WheelFrictionCurve sfc2 = wheels[1].coll.sidewaysFriction;
-		sfc2.stiffness = sidewaysFrictionRIGHT;
+		sfc2.stiffness = sideFrictionFW;
 		wheels[1].coll.sidewaysFriction = sfc2;
-		float sidewaysFrictionBW = sideFrictionBW;
 		UnityEngine.WheelFrictionCurve sfc3 = wheels[2].coll.sidewaysFriction;
-		sfc3.stiffness = sidewaysFrictionBW;
+		sfc3.stiffness = sideFrictionBW;
 		wheels[2].coll.sidewaysFriction = sfc3;
-		float sidewaysFrictionBWRIGHT = sideFrictionBW;
 		UnityEngine.WheelFrictionCurve sfc4 = wheels[3].coll.sidewaysFriction;
-		sfc4.stiffness = sidewaysFrictionBWRIGHT;
+		sfc4.stiffness = sideFrictionBW;
 		wheels[3].coll.sidewaysFriction = sfc4;
 
 		// Fin Modificacion
@@ -567,7 +557,6 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 	public void UpdateWheels()
 	{
-		bool flagOnGround = true;
 		onGround = false;
 		bool waterDetect = false;
 
@@ -601,17 +590,14 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 			UnityEngine.WheelHit hit;
 
-			UnityEngine.WheelCollider coll = null;
-			coll = wheel.coll;
-			bool groundHit = coll.GetGroundHit(out hit);
+			bool groundHit = wheel.coll.GetGroundHit(out hit);
 			if (groundHit)
 			{
 				// ground detection
 				if (hit.collider.tag == "Asfalt")
 					onGround = true;
 				// water detection
-				UnityEngine.RaycastHit[] ray = null;
-				ray = UnityEngine.Physics.RaycastAll(wheel.graphic.position, new UnityEngine.Vector3(0, -1, 0), 50);
+				UnityEngine.RaycastHit[] ray = UnityEngine.Physics.RaycastAll(wheel.graphic.position, new UnityEngine.Vector3(0, -1, 0), 50);
 				velocidad = rigidbody.velocity.magnitude * 3;
 				if (ray.Length > 0)
 				{
@@ -625,7 +611,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 						waterDetect = false;
 					}
 				}
-				if (velocidad > 0 && onGround == flagOnGround)
+				if (velocidad > 0 && onGround)
 				{
 					if (!waterDetect)
 					{
@@ -662,34 +648,28 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 						// Agarre adherencia
 						if (object.Equals(startRace, true))
 						{
-							float n = (modeloFisico + 1.5f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 							UnityEngine.WheelFrictionCurve sideFriction = wheels[0].coll.sidewaysFriction;
-							sideFriction.stiffness = n;
+							sideFriction.stiffness = (modeloFisico + 1.5f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 							wheels[0].coll.sidewaysFriction = sideFriction;
-							float n2 = (modeloFisico + 1.5f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 							UnityEngine.WheelFrictionCurve sideFriction2 = wheels[1].coll.sidewaysFriction;
-							sideFriction2.stiffness = n2;
+							sideFriction2.stiffness = (modeloFisico + 1.5f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 							wheels[1].coll.sidewaysFriction = sideFriction2;
 							if (Mathf.Abs(slip) < 17)
 							{
-								float n3 = (modeloFisico + 1.7f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 								UnityEngine.WheelFrictionCurve sideFriction3 = wheels[2].coll.sidewaysFriction;
-								sideFriction3.stiffness = n3;
+								sideFriction3.stiffness = (modeloFisico + 1.7f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 								wheels[2].coll.sidewaysFriction = sideFriction3;
-								float n4 = (modeloFisico + 1.7f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 								UnityEngine.WheelFrictionCurve sideFriction4 = wheels[3].coll.sidewaysFriction;
-								sideFriction4.stiffness = n4;
+								sideFriction4.stiffness = (modeloFisico + 1.7f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 								wheels[3].coll.sidewaysFriction = sideFriction4;
 							}
 							else
 							{
-								float n5 = (modeloFisico + 1.3f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 								UnityEngine.WheelFrictionCurve sideFriction5 = wheels[2].coll.sidewaysFriction;
-								sideFriction5.stiffness = n5;
+								sideFriction5.stiffness = (modeloFisico + 1.3f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 								wheels[2].coll.sidewaysFriction = sideFriction5;
-								float n6 = (modeloFisico + 1.3f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 								UnityEngine.WheelFrictionCurve sideFriction6 = wheels[3].coll.sidewaysFriction;
-								sideFriction6.stiffness = n6;
+								sideFriction6.stiffness = (modeloFisico + 1.3f - Mathf.Abs(steer)) / (Mathf.Sqrt(velocidad) + 1);
 								wheels[3].coll.sidewaysFriction = sideFriction6;
 							}
 						}
@@ -724,13 +704,11 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 					// if water detect
 					else
 					{
-						float n7 = 2 / (velocidad + 1);
 						UnityEngine.WheelFrictionCurve sideFriction8 = wheel.coll.sidewaysFriction;
-						sideFriction8.stiffness = n7;
+						sideFriction8.stiffness = 2 / (velocidad + 1);
 						wheel.coll.sidewaysFriction = sideFriction8;
-						float n8 = wheel.coll.rpm / 550000 + 0.001f;
 						UnityEngine.WheelFrictionCurve forw0 = wheel.coll.forwardFriction;
-						forw0.stiffness = n8;
+						forw0.stiffness = wheel.coll.rpm / 550000 + 0.001f;
 						wheel.coll.forwardFriction = forw0;
 					}
 				}
@@ -759,8 +737,6 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 	{
 		bool shift = false;
 
-		bool flagOnGround = true;
-
 		if (wheels[t1].coll.isGrounded && wheels[t2].coll.isGrounded)
 		{
 			engineRPM = (int)(wheelRPM * gearRatios[gear] * finalDriveRatio * UnityEngine.Time.deltaTime * 100);
@@ -770,7 +746,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 				{
 					shift = true;
 
-					if (changing == flagOnGround && shift == flagOnGround)
+					if (changing && shift)
 					{
 						changeGearTime = UnityEngine.Time.time + 0.6f;
 						changing = false;
@@ -812,9 +788,8 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 	public void HandlePhysics()
 	{
 		// Pass the current power output to the wheels
-		bool autoPilot = true;
 		float HandShotClutch = 0;
-		if (queryUserInput == autoPilot)
+		if (queryUserInput)
 		{
 			if (rigidbody.velocity.magnitude > 30) // aqui se ajusta la fuerza del volante
 			{
@@ -1041,13 +1016,10 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 	{
 		// si el auto se encuentra fuera de pista o se da vuelta y no queda spawneado
 
-		int flagOutOftrackTrigger = 1;
-		bool flagPhantom = true;
-
 		if (lastPos != null && lastRot != null)
 		{
 			// el auto detecta que está sobre el plano de la pista y no le presta atencion al flipeo
-			if (outOfTrack == flagPhantom || rigidbody.velocity.sqrMagnitude < 0.02f)
+			if (outOfTrack || rigidbody.velocity.sqrMagnitude < 0.02f)
 			{
 				if (outOftrackTrigger == 0)
 				{
@@ -1066,10 +1038,10 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 						// establece el flag de phantom mode, para no detectar el wheel collider - triangulo
 						phantomTime = UnityEngine.Time.time + 3;
 					}
-					outOftrackTrigger = flagOutOftrackTrigger;
+					outOftrackTrigger = 1;
 				}
 
-				if (Time.time > outOftrackTime && outOftrackTrigger == flagOutOftrackTrigger)
+				if (Time.time > outOftrackTime && outOftrackTrigger == 1)
 				{
 					rigidbody.velocity = new UnityEngine.Vector3(0, 0, 0);
 					transform.position = (UnityEngine.Vector3)lastPos;
@@ -1090,7 +1062,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 			{
 				outOftrackTrigger = 0;
 			}
-			if (Time.time > phantomTime && phantomMode == flagPhantom)
+			if (Time.time > phantomTime && phantomMode)
 				phantomMode = false;
 		}
 	}
@@ -1106,7 +1078,6 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 	public void AutoDrive()
 	{
-		bool conditionForControlChange = true;
 		// Visualiza hacia adelante basandose en la velocidad
 		// control para compensar la distancia de vision
 		visionDistancia = (int)(Mathf.Round(rigidbody.velocity.magnitude) * 2);
@@ -1210,7 +1181,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 			float angulo;
 			float angulof;
 			float anguloC;
-			if ((triangulo % 2 == 0) == conditionForControlChange)
+			if (triangulo % 2 == 0)
 			{
 				direccion2 = P1 - P2;
 
@@ -1284,9 +1255,8 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 					float leftSide = angulo3 * 3 - (relativePos / 70);
 
-					float diffA = leftSide;
 					if (!queryUserInput)
-						steer = Mathf.Lerp(steer, diffA, 1.0f);
+						steer = Mathf.Lerp(steer, leftSide, 1.0f);
 					if (Mathf.Abs(angulof3 - angulo3) > 0.1f)
 					{
 						brake = Mathf.Abs(angulof3) / 20;

@@ -195,8 +195,6 @@ public class ControlTiempo : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool isTrue = true;
-		ControlTiempo controlTiempo = this;
 		if (RuntimeServices.EqualityOperator(tmp, 0))
 		{
 			interpolatorTime = RuntimeServices.InvokeBinaryOperator("op_Addition", interpolatorTime, Time.deltaTime);
@@ -218,7 +216,7 @@ public class ControlTiempo : MonoBehaviour
 				racers[i].BroadcastMessage("StartRaceAll", startRace);
 			}
 		}
-		controlTiempo.ControlRacePositions();
+		ControlRacePositions();
 		if (RuntimeServices.EqualityOperator(RuntimeServices.GetSlice(this, "mensajes", new object[1] { RuntimeServices.GetSlice(this, "listaMensajes", new object[1] { 0 }) }), RuntimeServices.GetSlice(this, "mensajes", new object[1] { 9 })) || RuntimeServices.EqualityOperator(RuntimeServices.GetSlice(this, "mensajes", new object[1] { RuntimeServices.GetSlice(this, "listaMensajes", new object[1] { 0 }) }), RuntimeServices.GetSlice(this, "mensajes", new object[1] { 10 })))
 		{
 			mensajeRotulo.font = BugFont2;
@@ -229,26 +227,26 @@ public class ControlTiempo : MonoBehaviour
 			mensajeRotulo.font = sfSport;
 			mensajeRotulo.text = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(this, "mensajes", new object[1] { RuntimeServices.GetSlice(this, "listaMensajes", new object[1] { 0 }) }), typeof(string));
 		}
-		if (StartFinish == isTrue)
+		if (StartFinish)
 		{
 			if (playerLap == totalLaps)
 			{
 				finishRace = true;
-				BestLapTime.text = controlTiempo.FormatTime(bestLap);
-				lapTime.text = controlTiempo.FormatTime(tiempoRecord);
+				BestLapTime.text = FormatTime(bestLap);
+				lapTime.text = FormatTime(tiempoRecord);
 				Raceposition.text = positionPrint.ToString();
 				timeRotulo.text = SumPoints.ToString();
 				UnityRuntimeServices.Invoke(listaMensajes, "Add", new object[1] { 8 }, typeof(MonoBehaviour));
-				controlTiempo.recordResults();
+				recordResults();
 				StartFinish = false;
 			}
 			else
 			{
-				tiempo = controlTiempo.FormatTime(tiempoVuelta);
+				tiempo = FormatTime(tiempoVuelta);
 				lapTime.text = (string)RuntimeServices.Coerce(tiempo, typeof(string));
 				if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", Time.time, refreshPositionTime)))
 				{
-					BestLapTime.text = controlTiempo.FormatTime(bestLap);
+					BestLapTime.text = FormatTime(bestLap);
 					timeRotulo.text = SumPoints.ToString();
 					refreshPositionTime = Time.time + 1f;
 					Raceposition.text = positionPrint.ToString();
@@ -264,7 +262,7 @@ public class ControlTiempo : MonoBehaviour
 				}
 			}
 		}
-		controlTiempo.lanzaMensaje();
+		lanzaMensaje();
 		if (RuntimeServices.EqualityOperator(gameMode, 1))
 		{
 			if (Input.GetKeyDown("p"))
@@ -302,7 +300,6 @@ public class ControlTiempo : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		bool isTrue = true;
 		GUI.skin = Skin;
 		object pTrack = RuntimeServices.GetSlice(this, "mensajes", new object[1] { activeTrack + 13 });
 		object pCar = RuntimeServices.GetSlice(this, "mensajes", new object[1] { activeCar + 16 });
@@ -320,7 +317,7 @@ public class ControlTiempo : MonoBehaviour
 		}
 		if (RuntimeServices.EqualityOperator(gameMode, 1))
 		{
-			if (RuntimeServices.EqualityOperator(finishRace, isTrue))
+			if (RuntimeServices.EqualityOperator(finishRace, true))
 			{
 				greyScreen.active = true;
 				if (GUI.Button(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 60, 300f, 50f), "Go to Menu"))
@@ -335,7 +332,7 @@ public class ControlTiempo : MonoBehaviour
 					Time.timeScale = 1f;
 				}
 			}
-			else if (paused == isTrue)
+			else if (paused)
 			{
 				GUI.Box(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 75, 300f, 150f), "paused", (GUIStyle)"label3");
 				if (GUI.Button(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 60, 300f, 50f), "Go to Menu"))

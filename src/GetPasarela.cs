@@ -38,8 +38,7 @@ public class GetPasarela : MonoBehaviour
 		activeCar = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(pasarelaScript, "pasaCar"));
 		activeDirection = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(pasarelaScript, "pasaDirection"));
 		totalLaps = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(pasarelaScript, "totalLaps"));
-		object script = UnityRuntimeServices.Invoke(pasarela, "GetComponent", new object[]{"PasaSeleccionCar"}, typeof(MonoBehaviour));
-		object opt = RuntimeServices.GetProperty(script, "performance");
+		object opt = RuntimeServices.GetProperty(pasarelaScript, "performance");
 		GameObject lightOptions = GameObject.Find("Luz Solar");
 		GameObject mainShadowOptions = GameObject.Find("MainShadow");
 		cameras = FindObjectsOfType(typeof(Camera));

@@ -238,7 +238,6 @@ public class PaintScript : MonoBehaviour
 
 	public void OnGUI()
 	{
-		PaintScript paintScript = this;
 		GUI.skin = Skin;
 		GUI.Box(new Rect(Screen.width / 2 - 150, 90f, 300f, 70f), string.Empty);
 		GUI.Box(new Rect(5f, 155f, 110f, 100f), string.Empty);
@@ -272,7 +271,7 @@ public class PaintScript : MonoBehaviour
 		if (GUI.Button(new Rect(0f, 300f, 100f, 25f), "COLORIZE", (GUIStyle)"SimpleText"))
 		{
 			colorize = true;
-			paintScript.randomColors();
+			randomColors();
 		}
 		Color color = Parts[RuntimeServices.NormalizeArrayIndex(Parts, RuntimeServices.UnboxInt32(activePart))].renderer.material.color;
 		paintColorRed = color.r;

@@ -32,12 +32,11 @@ public class RestartWhenStuck : MonoBehaviour
 
     public void Update()
     {
-        var car = this;
         // GetButton is true on every frame the button is held, so the car is reset again each
         // frame while it stays down.
         if (Input.GetButton("ResetCar"))
         {
-            car.ResetCar();
+            ResetCar();
         }
         else
         {
@@ -49,7 +48,7 @@ public class RestartWhenStuck : MonoBehaviour
 
             // The timer grows only while no wheel touches the ground or the car counts as stuck;
             // any other frame clears it.
-            if (car.IsAnyWheelGrounded() && !car.IsCarStuck())
+            if (IsAnyWheelGrounded() && !IsCarStuck())
             {
                 stuckTime = 0f;
                 return;
@@ -60,7 +59,7 @@ public class RestartWhenStuck : MonoBehaviour
             // trigger a reset.
             if (stuckTime > stuckTimeLimit)
             {
-                car.ResetCar();
+                ResetCar();
                 stuckTime = 0f;
             }
         }
@@ -70,11 +69,9 @@ public class RestartWhenStuck : MonoBehaviour
     {
         float totalRpm = 0;
         var index = 0;
-        var allWheels = wheels;
-        var count = allWheels.Length;
-        while (index < count)
+        while (index < wheels.Length)
         {
-            totalRpm += Mathf.Abs(((WheelCollider)allWheels[index]).rpm);
+            totalRpm += Mathf.Abs(((WheelCollider)wheels[index]).rpm);
             index++;
         }
 
@@ -95,11 +92,9 @@ public class RestartWhenStuck : MonoBehaviour
     public bool IsAnyWheelGrounded()
     {
         var index = 0;
-        var allWheels = wheels;
-        var count = allWheels.Length;
-        while (index < count)
+        while (index < wheels.Length)
         {
-            if (((WheelCollider)allWheels[index]).isGrounded) return true;
+            if (((WheelCollider)wheels[index]).isGrounded) return true;
             index++;
         }
 

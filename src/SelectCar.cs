@@ -82,26 +82,23 @@ public class SelectCar : MonoBehaviour
         // Every GameObject in the scene is fetched and scanned on each frame.
         allTransforms = (GameObject[]) UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
         var index = 0;
-        var objects = allTransforms;
-        var count = objects.Length;
-        while (index < count)
+        while (index < allTransforms.Length)
         {
             // Objects without a renderer are skipped, and only materials using Reflective/Specular
             // are touched. At performance 0 they become Specular, which also takes them out of
             // later passes; other levels reassign the same shader.
-            if (objects[index].renderer != null)
-                if (objects[index].renderer.material.shader == Shader.Find("Reflective/Specular"))
+            if (allTransforms[index].renderer != null)
+                if (allTransforms[index].renderer.material.shader == Shader.Find("Reflective/Specular"))
                     if (RuntimeServices.EqualityOperator(performance, 0))
-                        objects[index].renderer.material.shader = Shader.Find("Specular");
+                        allTransforms[index].renderer.material.shader = Shader.Find("Specular");
                     else
-                        objects[index].renderer.material.shader = Shader.Find("Reflective/Specular");
+                        allTransforms[index].renderer.material.shader = Shader.Find("Reflective/Specular");
             index++;
         }
     }
 
     public void OnGUI()
     {
-        object noObject = null;
         GUI.skin = Skin;
         // nextLevel is recomputed here too, so the GUI always uses the same track + 4 value as
         // Update.
@@ -122,9 +119,7 @@ public class SelectCar : MonoBehaviour
 
             if (GUI.Button(new Rect(Screen.width / 2 - 200, Screen.height - 50, 400, 50), "continue") && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", availableCar2, -1)))
             {
-                var target = pasarela;
-                var isMissing = noObject != null ? 0 : 1;
-                if ((target != null) == (isMissing != 0))
+                if (pasarela != null)
                     pasarela.BroadcastMessage("SetSelectCar", availableCar2);
                 // LoadLevel receives the boxed nextLevel through the runtime, so the track + 4
                 // index picks the scene.

@@ -26,8 +26,7 @@ public class StartFake : MonoBehaviour {
 	
 	void Awake () {
 	
-		bool startrace = true;
-		BroadcastMessage("StartRaceAll", startrace);	
+		BroadcastMessage("StartRaceAll", true);	
 	}
 	
 	// Use this for initialization

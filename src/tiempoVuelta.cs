@@ -110,8 +110,7 @@ public class tiempoVuelta : MonoBehaviour {
 	 // counting and point gain.
 	 if(lap == Convert.ToInt32(totalLaps)){
 			
-			bool finishrace = true;
-			gameObject.BroadcastMessage("FinishRaceAll", finishrace);	
+			gameObject.BroadcastMessage("FinishRaceAll", true);	
 	 		
 	 		start=2;
 	 
