@@ -186,19 +186,19 @@ public class CarAI_V3_Expo : MonoBehaviour
         if (Pista != null)
         {
             trackPosition = transform.position;
-            var recorrido = RuntimeServices.GetProperty(Pista.GetComponent<MeshFilter>(), "mesh");
-            verticesPista = RuntimeServices.GetProperty(recorrido, "vertices");
-            trianglesPista = RuntimeServices.GetProperty(recorrido, "triangles");
+            var recorrido = Pista.GetComponent<MeshFilter>().mesh;
+            verticesPista = recorrido.vertices;
+            trianglesPista = recorrido.triangles;
         }
 
-        object recorrido0;
+        Mesh recorrido0;
 
         if (PistaBoxes != null)
         {
             trackPosition = transform.position;
-            recorrido0 = RuntimeServices.GetProperty(PistaBoxes.GetComponent<MeshFilter>(), "mesh");
-            verticesPistaBoxes = RuntimeServices.GetProperty(recorrido0, "vertices");
-            trianglesPistaBoxes = RuntimeServices.GetProperty(recorrido0, "triangles");
+            recorrido0 = PistaBoxes.GetComponent<MeshFilter>().mesh;
+            verticesPistaBoxes = recorrido0.vertices;
+            trianglesPistaBoxes = recorrido0.triangles;
         }
 
         visionDistancia = 16;
@@ -789,15 +789,7 @@ public class CarAI_V3_Expo : MonoBehaviour
 
             for (var hitIndex = 0; hitIndex < hits.Length; hitIndex++)
             {
-                if (
-                    RuntimeServices.EqualityOperator(
-                        RuntimeServices.GetProperty(
-                            hits[hitIndex].collider,
-                            "name"
-                        ),
-                        searchFor
-                    )
-                )
+                if (hits[hitIndex].collider.name == searchFor)
                 {
                     outOfTrack = false;
 
@@ -846,14 +838,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                                     )}
                             );
 
-                        hitTransform = (Transform)
-                               RuntimeServices.Coerce(
-                                   RuntimeServices.GetProperty(
-                                       hits[hitIndex].collider,
-                                       "transform"
-                                   ),
-                                   typeof (Transform)
-                               );
+                        hitTransform = hits[hitIndex].collider.transform;
 
                         break;
                     }
@@ -894,14 +879,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                                 )}
                         );
 
-                    hitTransform = (Transform)
-                           RuntimeServices.Coerce(
-                               RuntimeServices.GetProperty(
-                                   hits[hitIndex].collider,
-                                   "transform"
-                               ),
-                               typeof (Transform)
-                           );
+                    hitTransform = hits[hitIndex].collider.transform;
 
                     break;
                 }

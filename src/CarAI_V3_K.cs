@@ -209,11 +209,11 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 		if (pasarela != null)
 		{
 			PasaSeleccionCar pasarelaScriptV3 = (PasaSeleccionCar)pasarela.GetComponent("PasaSeleccionCar");
-			modeloFisico = System.Convert.ToInt32(pasarelaScriptV3.pasaCar);
-			pistaSeleccionada = System.Convert.ToInt32(pasarelaScriptV3.pasaTrack);
-			activeDirection = System.Convert.ToInt32(pasarelaScriptV3.pasaDirection);
-			performance = System.Convert.ToInt32(pasarelaScriptV3.performance);
-			gameMode = System.Convert.ToInt32(pasarelaScriptV3.pasaMode);
+			modeloFisico = pasarelaScriptV3.pasaCar;
+			pistaSeleccionada = pasarelaScriptV3.pasaTrack;
+			activeDirection = pasarelaScriptV3.pasaDirection;
+			performance = pasarelaScriptV3.performance;
+			gameMode = pasarelaScriptV3.pasaMode;
 			// carga los modelos visuales
 			modelos[modeloFisico].SetActiveRecursively(true);
 

@@ -334,7 +334,7 @@ public class ControlTiempo : MonoBehaviour
 			}
 			else if (paused)
 			{
-				GUI.Box(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 75, 300f, 150f), "paused", (GUIStyle)"label3");
+				GUI.Box(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 75, 300f, 150f), "paused", "label3");
 				if (GUI.Button(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 60, 300f, 50f), "Go to Menu"))
 				{
 					Time.timeScale = 1f;

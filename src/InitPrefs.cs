@@ -378,11 +378,8 @@ public class InitPrefs : MonoBehaviour{
 	/// the write.
 	/// </summary>
 	public void Update(){
-		// passTest is read as object; the is bool check lets the unboxing cast run only on a boxed
-		// bool.
-		object testPassed = ((GraphicTest)testScript).passTest;
-		if((((testPassed is bool) && ((bool)testPassed)) && (performance != ((GraphicTest)testScript).performance))){
-			performance = (int)((GraphicTest)testScript).performance;
+		if((((GraphicTest)testScript).passTest && (performance != ((GraphicTest)testScript).performance))){
+			performance = ((GraphicTest)testScript).performance;
 			PlayerPrefs.SetInt("Performance", performance);
 		}
 	}

@@ -33,7 +33,7 @@ public class ManageTerrain : MonoBehaviour{
 				hits = Physics.RaycastAll(new Vector3(j*xInd, maxHeight, i*zInd), new Vector3(0, 1.0f*-1, 0), maxHeight);
 					int k = 0;
 					for(; k < hits.Length; k++){
-						RaycastHit hit = (RaycastHit)hits[k];
+						RaycastHit hit = hits[k];
 						string colliderName = hit.collider.name;
 						if((colliderName=="terr")){
 							print("hola");

@@ -42,7 +42,7 @@ public class MenuInicio : MonoBehaviour{
 				}
 				tmpS = 1;
 			}
-			if((bool)(((GraphicTest)testScript).passTest)){
+			if(((GraphicTest)testScript).passTest){
 				if((GUI.Button(new Rect((Screen.width/2)-200, (Screen.height)-50, 400, 50), "start"))){
 					Application.LoadLevel(nextLevel);
 				}

@@ -54,14 +54,14 @@ public class MultiCamara : MonoBehaviour{
 		PasaSeleccionCar getPasa = (PasaSeleccionCar)findPasa.GetComponent("PasaSeleccionCar");
 		performance = getPasa.performance;
 		gameMode = getPasa.pasaMode;
-		activeDirection = (int)getPasa.pasaDirection;
+		activeDirection = getPasa.pasaDirection;
 		
 		// Buscar Scrip de los racers.
 		GameObject racersFinder = GameObject.Find("GameHUD");
 		// acceder al script
 		RacersScript = racersFinder.GetComponent("ControlTiempo");
 		// variable para acceder a los carros.
-		racers = (GameObject[])((ControlTiempo)RacersScript).racers;
+		racers = ((ControlTiempo)RacersScript).racers;
 		GameObject startCameraN;
 		GameObject startCameraR;
 		
@@ -80,7 +80,7 @@ public class MultiCamara : MonoBehaviour{
 		cameras[0] = startCameraN;
 		int i = 0;
 		for(; i < cameras.Length; i++){
-			((GameObject)cameras[i]).active = false;
+			cameras[i].active = false;
 		}
 		cameras[0].active = true;
 		camaraActiva = 0;
@@ -145,7 +145,7 @@ public class MultiCamara : MonoBehaviour{
 	public void cambioCamara(){
 		int i = 0;
 		for(; i < cameras.Length; i++){
-			((GameObject)cameras[i]).active = false;
+			cameras[i].active = false;
 		}
 		cameras[camaraActiva].active = true;
 		// The int overload excludes the upper bound, giving 3, 4 or 5; Round stores the result

@@ -41,10 +41,10 @@ public class PaintScript : MonoBehaviour
 	public void Start()
 	{
 		activePart = -1;
-		GameObject gameObject = (GameObject)GameObject.Find("PasaVariables");
+		GameObject gameObject = GameObject.Find("PasaVariables");
 		selecScript = gameObject.GetComponent("PasaSeleccionCar");
 		activeCar = RuntimeServices.GetProperty(selecScript, "pasaCar");
-		Parts = (GameObject[])GameObject.FindGameObjectsWithTag("Color");
+		Parts = GameObject.FindGameObjectsWithTag("Color");
 		if (RuntimeServices.EqualityOperator(activeCar, 0))
 		{
 			bodyColor = new Color(PlayerPrefs.GetFloat("bodyColorR0"), PlayerPrefs.GetFloat("bodyColorG0"), PlayerPrefs.GetFloat("bodyColorB0"));
@@ -226,7 +226,7 @@ public class PaintScript : MonoBehaviour
 				Parts[2].renderer.material.color = (Color)detailsColor;
 			}
 		}
-		Parts = (GameObject[])GameObject.FindGameObjectsWithTag("Color");
+		Parts = GameObject.FindGameObjectsWithTag("Color");
 		Parts[0].renderer.material.color = (Color)bodyColor;
 		Parts[1].renderer.material.color = (Color)centerlineColor;
 		Parts[2].renderer.material.color = (Color)detailsColor;
@@ -242,33 +242,33 @@ public class PaintScript : MonoBehaviour
 		GUI.Box(new Rect(Screen.width / 2 - 150, 90f, 300f, 70f), string.Empty);
 		GUI.Box(new Rect(5f, 155f, 110f, 100f), string.Empty);
 		GUI.Box(new Rect(5f, 290f, 110f, 70f), string.Empty);
-		GUI.Box(new Rect(Screen.width / 2 - 150, Screen.height - 100, 300f, 50f), "Select part to paint in the left menu\nor click COLORIZE for random colors\nUse sliders to set color selectively", (GUIStyle)"SimpleText3");
-		GUI.Label(new Rect(5f, 155f, 100f, 32f), "Select Part", (GUIStyle)"SimpleText");
-		if (GUI.Button(new Rect(0f, 175f, 100f, 32f), "BODY", (GUIStyle)"SimpleText"))
+		GUI.Box(new Rect(Screen.width / 2 - 150, Screen.height - 100, 300f, 50f), "Select part to paint in the left menu\nor click COLORIZE for random colors\nUse sliders to set color selectively", "SimpleText3");
+		GUI.Label(new Rect(5f, 155f, 100f, 32f), "Select Part", "SimpleText");
+		if (GUI.Button(new Rect(0f, 175f, 100f, 32f), "BODY", "SimpleText"))
 		{
 			activePart = 0;
 		}
-		else if (GUI.Button(new Rect(0f, 200f, 100f, 32f), "CENTERLINE", (GUIStyle)"SimpleText"))
+		else if (GUI.Button(new Rect(0f, 200f, 100f, 32f), "CENTERLINE", "SimpleText"))
 		{
 			activePart = 1;
 		}
-		else if (GUI.Button(new Rect(0f, 225f, 100f, 32f), "DETAILS", (GUIStyle)"SimpleText"))
+		else if (GUI.Button(new Rect(0f, 225f, 100f, 32f), "DETAILS", "SimpleText"))
 		{
 			activePart = 2;
 		}
 		if (RuntimeServices.EqualityOperator(activePart, 0))
 		{
-			GUI.Label(new Rect(0f, 175f, 100f, 32f), "BODY", (GUIStyle)"SimpleText2");
+			GUI.Label(new Rect(0f, 175f, 100f, 32f), "BODY", "SimpleText2");
 		}
 		else if (RuntimeServices.EqualityOperator(activePart, 1))
 		{
-			GUI.Label(new Rect(0f, 200f, 100f, 32f), "CENTERLINE", (GUIStyle)"SimpleText2");
+			GUI.Label(new Rect(0f, 200f, 100f, 32f), "CENTERLINE", "SimpleText2");
 		}
 		else if (RuntimeServices.EqualityOperator(activePart, 2))
 		{
-			GUI.Label(new Rect(0f, 225f, 100f, 32f), "DETAILS", (GUIStyle)"SimpleText2");
+			GUI.Label(new Rect(0f, 225f, 100f, 32f), "DETAILS", "SimpleText2");
 		}
-		if (GUI.Button(new Rect(0f, 300f, 100f, 25f), "COLORIZE", (GUIStyle)"SimpleText"))
+		if (GUI.Button(new Rect(0f, 300f, 100f, 25f), "COLORIZE", "SimpleText"))
 		{
 			colorize = true;
 			randomColors();
@@ -278,11 +278,11 @@ public class PaintScript : MonoBehaviour
 		paintColorGreen = color.g;
 		paintColorBlue = color.b;
 		paintColorRed = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 100f, 128f, 15f), paintColorRed, 0f, 1f);
-		GUI.Label(new Rect(240f, 84f, 30f, 50f), "Red: " + Mathf.Round(paintColorRed * 10f).ToString(), (GUIStyle)"SimpleText");
+		GUI.Label(new Rect(240f, 84f, 30f, 50f), "Red: " + Mathf.Round(paintColorRed * 10f).ToString(), "SimpleText");
 		paintColorGreen = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 120f, 128f, 15f), paintColorGreen, 0f, 1f);
-		GUI.Label(new Rect(240f, 102f, 30f, 50f), "Green: " + Mathf.Round(paintColorGreen * 10f).ToString(), (GUIStyle)"SimpleText");
+		GUI.Label(new Rect(240f, 102f, 30f, 50f), "Green: " + Mathf.Round(paintColorGreen * 10f).ToString(), "SimpleText");
 		paintColorBlue = GUI.HorizontalSlider(new Rect(Screen.width / 2 - 24, 140f, 128f, 15f), paintColorBlue, 0f, 1f);
-		GUI.Label(new Rect(240f, 120f, 30f, 50f), "Blue: " + Mathf.Round(paintColorBlue * 10f).ToString(), (GUIStyle)"SimpleText");
+		GUI.Label(new Rect(240f, 120f, 30f, 50f), "Blue: " + Mathf.Round(paintColorBlue * 10f).ToString(), "SimpleText");
 		if (!RuntimeServices.EqualityOperator(activePart, -1))
 		{
 			Parts[RuntimeServices.NormalizeArrayIndex(Parts, RuntimeServices.UnboxInt32(activePart))].renderer.material.color = new Color(paintColorRed, paintColorGreen, paintColorBlue);
@@ -299,7 +299,7 @@ public class PaintScript : MonoBehaviour
 
 	public void randomColors()
 	{
-		Parts = (GameObject[])GameObject.FindGameObjectsWithTag("Color");
+		Parts = GameObject.FindGameObjectsWithTag("Color");
 		for (int i = 0; i < 3; i++)
 		{
 			paintColorRed = UnityEngine.Random.Range(0f, 1f);
