@@ -23,33 +23,12 @@ public class DeactivateShadows : MonoBehaviour
 			child = enumerator.Current;
 			if (!RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(child, "tag"), "GetShadow") && !RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(child, "tag"), "GetShadowColor"))
 			{
-				bool receive = false;
-				object receiveRenderer = RuntimeServices.GetProperty(child, "renderer");
-				RuntimeServices.SetProperty(receiveRenderer, "receiveShadows", receive);
-				UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[1]
-				{
-					new UnityRuntimeServices.MemberValueTypeChange(child, "renderer", receiveRenderer)
-				});
-				UnityRuntimeServices.Update(enumerator, child);
-				bool cast = false;
-				object castRenderer = RuntimeServices.GetProperty(child, "renderer");
-				RuntimeServices.SetProperty(castRenderer, "castShadows", cast);
-				UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[1]
-				{
-					new UnityRuntimeServices.MemberValueTypeChange(child, "renderer", castRenderer)
-				});
-				UnityRuntimeServices.Update(enumerator, child);
+				RuntimeServices.SetProperty(RuntimeServices.GetProperty(child, "renderer"), "receiveShadows", false);
+				RuntimeServices.SetProperty(RuntimeServices.GetProperty(child, "renderer"), "castShadows", false);
 			}
 			else
 			{
-				bool receiveOnly = false;
-				object shadowRenderer = RuntimeServices.GetProperty(child, "renderer");
-				RuntimeServices.SetProperty(shadowRenderer, "castShadows", receiveOnly);
-				UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[1]
-				{
-					new UnityRuntimeServices.MemberValueTypeChange(child, "renderer", shadowRenderer)
-				});
-				UnityRuntimeServices.Update(enumerator, child);
+				RuntimeServices.SetProperty(RuntimeServices.GetProperty(child, "renderer"), "castShadows", false);
 			}
 		}
 	}

@@ -70,21 +70,11 @@ public class GetPasarela : MonoBehaviour
 			{
 				if (RuntimeServices.EqualityOperator(opt, 0))
 				{
-					Shader specularShader = Shader.Find("Specular");
-					object objRenderer = RuntimeServices.GetProperty(o, "renderer");
-					object objMaterial = RuntimeServices.GetProperty(objRenderer, "material");
-					RuntimeServices.SetProperty(objMaterial, "shader", specularShader);
-					UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]{new UnityRuntimeServices.MemberValueTypeChange(objRenderer, "material", objMaterial), new UnityRuntimeServices.MemberValueTypeChange(o, "renderer", objRenderer)});
-					UnityRuntimeServices.Update(enumerator, o);
+					RuntimeServices.SetProperty(RuntimeServices.GetProperty(RuntimeServices.GetProperty(o, "renderer"), "material"), "shader", Shader.Find("Specular"));
 				}
 				else
 				{
-					Shader reflectiveSpecularShader = Shader.Find("Reflective/Specular");
-					object objRenderer = RuntimeServices.GetProperty(o, "renderer");
-					object objMaterial = RuntimeServices.GetProperty(objRenderer, "material");
-					RuntimeServices.SetProperty(objMaterial, "shader", reflectiveSpecularShader);
-					UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]{new UnityRuntimeServices.MemberValueTypeChange(objRenderer, "material", objMaterial), new UnityRuntimeServices.MemberValueTypeChange(o, "renderer", objRenderer)});
-					UnityRuntimeServices.Update(enumerator, o);
+					RuntimeServices.SetProperty(RuntimeServices.GetProperty(RuntimeServices.GetProperty(o, "renderer"), "material"), "shader", Shader.Find("Reflective/Specular"));
 				}
 			}
 		}
