@@ -56,7 +56,7 @@ public class CarAI_V3_Expo : MonoBehaviour
 
     public int clutch;
 
-    public float[] gearRatios = (new float[]{-1 * 2.66f, 3, 1.7f, 1, 0.5f});
+    public float[] gearRatios = (new float[]{-2.66f, 3, 1.7f, 1, 0.5f});
 
     public int finalDriveRatio;
 
@@ -208,7 +208,7 @@ public class CarAI_V3_Expo : MonoBehaviour
 
         if (modeloFisico == 0)
         {
-            cogY = -1 * 0.8f;
+            cogY = -0.8f;
             mass = 1000;
             drag = 0.1f;
             minRPM = 1500;
@@ -233,7 +233,7 @@ public class CarAI_V3_Expo : MonoBehaviour
 
         if (modeloFisico == 1)
         {
-            cogY = -1 * 0.65f;
+            cogY = -0.65f;
             mass = 500;
             drag = 0.5f;
             minRPM = 1500;
@@ -257,7 +257,7 @@ public class CarAI_V3_Expo : MonoBehaviour
 
         if (modeloFisico == 2)
         {
-            cogY = -1 * 0.93f;
+            cogY = -0.93f;
             mass = 1000;
             drag = 0;
             minRPM = 1500;
@@ -459,7 +459,7 @@ public class CarAI_V3_Expo : MonoBehaviour
                 RuntimeServices.InvokeBinaryOperator(
                     "op_Addition",
                     giroRueda,
-                    wheel.coll.rpm * -1 / 8000
+                    -wheel.coll.rpm / 8000
                 );
 
             wheels[0].graphic.localRotation =
@@ -644,7 +644,7 @@ public class CarAI_V3_Expo : MonoBehaviour
             {
                 brake =
                     Mathf.Clamp01(
-                        -1 * Input.GetAxis("Vertical")
+                        -Input.GetAxis("Vertical")
                     );
 
                 steer = Input.GetAxis("Horizontal");

@@ -57,7 +57,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 	public int shiftUpRPM;
 	public int maxSteer;
 	public int clutch;
-	public float[] gearRatios = new float[] { 2.66f * -1, 2, 1 };
+	public float[] gearRatios = new float[] { -2.66f, 2, 1 };
 	public int finalDriveRatio;
 	public float velocidad = 0;
 	public UnityEngine.Transform wheelFR;
@@ -191,7 +191,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 			i++;
 		}
 
-		gearRatios = new float[] { 2.66f * -1, 2.2f, 1.4f, 1.2f, 1f, 0.8f };
+		gearRatios = new float[] { -2.66f, 2.2f, 1.4f, 1.2f, 1f, 0.8f };
 		alturaPista = new UnityEngine.Vector3(0, 0, 0);
 		timeLeft = changeInterval;
 		finishRaceAll = false;
@@ -310,7 +310,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 		if (modeloFisico == 0) // Original
 		{
-			cogY = 1.0f * -1;
+			cogY = -1.0f;
 			mass = 500;
 			drag = 0.1f;
 			minRPM = 1700;
@@ -341,7 +341,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 		if (modeloFisico == 1) // Road
 		{
-			cogY = 0.9f * -1;
+			cogY = -0.9f;
 			mass = 1400;
 			drag = 0.1f;
 			minRPM = 1700;
@@ -372,7 +372,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 		if (modeloFisico == 2) // Buggy
 		{
-			cogY = 1.1f * -1;
+			cogY = -1.1f;
 			mass = 1400;
 			drag = 0.1f;
 			minRPM = 1700;
@@ -413,7 +413,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 		rigidbody.mass = mass;
 		rigidbody.drag = drag;
 		rigidbody.angularDrag = 1;
-		rigidbody.centerOfMass = new UnityEngine.Vector3(0, cogY, 0.2f * -1);
+		rigidbody.centerOfMass = new UnityEngine.Vector3(0, cogY, -0.2f);
 		rigidbody.interpolation = UnityEngine.RigidbodyInterpolation.Interpolate;
 
 		// Initiate values
@@ -565,7 +565,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 			wheel.rotation = wheel.rotation + wheel.coll.rpm / 60 * 360 * UnityEngine.Time.fixedDeltaTime;
 			wheel.rotation = Mathf.Repeat(wheel.rotation, 360);
 			// Acumula rotaciones
-			giroRueda = giroRueda + (wheel.coll.rpm * -1 / 8000);
+			giroRueda = giroRueda + (-wheel.coll.rpm / 8000);
 			if (Mathf.Abs(steer) < 0.9f)
 			{
 				wheels[0].graphic.localRotation = UnityEngine.Quaternion.Euler(0, wheels[0].coll.steerAngle * 2, 0) * (UnityEngine.Quaternion)wheels[0].originalRotation;
@@ -581,9 +581,9 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 
 				Rfoot.localRotation = UnityEngine.Quaternion.Euler(0, 0, motorCar * 20) * RfootOriginalRotation;
 
-				thrustBone.localRotation = UnityEngine.Quaternion.Euler(0, 0, motorCar * -1 * 20) * thrustBoneOriginalRotation;
+				thrustBone.localRotation = UnityEngine.Quaternion.Euler(0, 0, -motorCar * 20) * thrustBoneOriginalRotation;
 
-				brakeBone.localRotation = UnityEngine.Quaternion.Euler(0, 0, brake * -1 * 200) * brakeBoneOriginalRotation;
+				brakeBone.localRotation = UnityEngine.Quaternion.Euler(0, 0, -brake * 200) * brakeBoneOriginalRotation;
 			}
 
 			wheel.graphic.renderer.material.SetTextureOffset("_MainTex", new UnityEngine.Vector2(giroRueda, 0));
@@ -979,7 +979,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 			if (!onGround)
 			{
 				rigidbody.angularDrag = 0;
-				rigidbody.AddForce((new UnityEngine.Vector3(0, 1, 0) * -1) * 3000);
+				rigidbody.AddForce(-new UnityEngine.Vector3(0, 1, 0) * 3000);
 				motorCar = 0;
 			}
 			else
@@ -1298,7 +1298,7 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 				}
 			}
 
-			steer = Mathf.Clamp(steer, 1f * -1, 1f);
+			steer = Mathf.Clamp(steer, -1f, 1f);
 		}
 	}
 

@@ -30,7 +30,7 @@ public class ManageTerrain : MonoBehaviour{
 			for(; j < heightmapHeight; j++){
 						
 				//Realizar los rayos para revisar si hacen contacto con la carretera, y guardar ese punto en el array.
-				hits = Physics.RaycastAll(new Vector3(j*xInd, maxHeight, i*zInd), new Vector3(0, 1.0f*-1, 0), maxHeight);
+				hits = Physics.RaycastAll(new Vector3(j*xInd, maxHeight, i*zInd), new Vector3(0, -1.0f, 0), maxHeight);
 					int k = 0;
 					for(; k < hits.Length; k++){
 						RaycastHit hit = hits[k];
