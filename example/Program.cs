@@ -19,7 +19,7 @@ public static class Program
 			if (shown != last || frame % 50 == 0)
 				Console.Write("[" + Time.time.ToString("0.00") + " s]\n" + shown);
 			last = shown;
-			if (finishedAt < 0 && object.Equals(RuntimeServices.GetProperty(level.control, "tmf"), 1))
+			if (finishedAt < 0 && object.Equals(RuntimeServices.GetProperty(level.control, "resultsRecorded"), 1))
 				finishedAt = Time.time;
 		}
 		Console.WriteLine("Results recorded: PlayerPoints " + PlayerPrefs.GetInt("PlayerPoints") + ", lap record on track 0 " + PlayerPrefs.GetFloat("lapRecord0").ToString("0.0") + " s");

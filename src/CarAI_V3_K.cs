@@ -1270,11 +1270,11 @@ public class CarAI_V3_K : UnityEngine.MonoBehaviour
 			}
 
 			// buscamos la posición de los racers respecto del player
-			foreach (UnityEngine.GameObject ii in opRacers)
+			foreach (UnityEngine.GameObject opRacer in opRacers)
 			{
-				opRacerPos = ((CarAI_V3_K)ii.GetComponent("CarAI_V3_K")).Raceposition;
+				opRacerPos = ((CarAI_V3_K)opRacer.GetComponent("CarAI_V3_K")).Raceposition;
 
-				opRacerRelPos = ((CarAI_V3_K)ii.GetComponent("CarAI_V3_K")).relativePos;
+				opRacerRelPos = ((CarAI_V3_K)opRacer.GetComponent("CarAI_V3_K")).relativePos;
 
 				if ((opRacerPos - Raceposition > 0) && (opRacerPos - Raceposition < 12) && !queryUserInput)
 				{

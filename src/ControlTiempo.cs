@@ -17,7 +17,7 @@ public class ControlTiempo : MonoBehaviour
 
 	private object listaMensajes;
 
-	private object tmp;
+	private object raceStarted;
 
 	public GameObject[] racers;
 
@@ -101,7 +101,7 @@ public class ControlTiempo : MonoBehaviour
 
 	private object gameMode;
 
-	private int tmf;
+	private int resultsRecorded;
 
 	public Font sfSport;
 
@@ -136,7 +136,7 @@ public class ControlTiempo : MonoBehaviour
 		win = 0;
 		interval = 1f;
 		StartFinish = true;
-		tmf = 0;
+		resultsRecorded = 0;
 		paused = false;
 	}
 
@@ -149,7 +149,7 @@ public class ControlTiempo : MonoBehaviour
 			racers[i].BroadcastMessage("StartRaceAll", startRace);
 		}
 		carPlayer = 0;
-		tmp = 0;
+		raceStarted = 0;
 		RacersPositions = new UnityScript.Lang.Array();
 		RacersPositionsSorted = new UnityScript.Lang.Array();
 		LapList = new UnityScript.Lang.Array();
@@ -170,7 +170,7 @@ public class ControlTiempo : MonoBehaviour
 
 	public virtual void Start()
 	{
-		tmf = 0;
+		resultsRecorded = 0;
 		pasarela = GameObject.Find("PasaVariables");
 		object selection = UnityRuntimeServices.Invoke(pasarela, "GetComponent", new object[1] { "PasaSeleccionCar" }, typeof(MonoBehaviour));
 		activeTrack = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(selection, "pasaTrack"));
@@ -195,7 +195,7 @@ public class ControlTiempo : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (RuntimeServices.EqualityOperator(tmp, 0))
+		if (RuntimeServices.EqualityOperator(raceStarted, 0))
 		{
 			interpolatorTime = RuntimeServices.InvokeBinaryOperator("op_Addition", interpolatorTime, Time.deltaTime);
 			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", interpolatorTime, 11)))
@@ -209,7 +209,7 @@ public class ControlTiempo : MonoBehaviour
 				startRace = true;
 				mensajeRotulo.font = sfSport;
 				UnityRuntimeServices.Invoke(listaMensajes, "Add", new object[1] { 1 }, typeof(MonoBehaviour));
-				tmp = 1;
+				raceStarted = 1;
 			}
 			for (int i = 0; i < racers.Length; i++)
 			{
@@ -352,7 +352,7 @@ public class ControlTiempo : MonoBehaviour
 
 	public virtual void recordResults()
 	{
-		if (tmf == 0)
+		if (resultsRecorded == 0)
 		{
 			if (RuntimeServices.EqualityOperator(positionPrint, 1) && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", availableTrack, 2)))
 			{
@@ -406,7 +406,7 @@ public class ControlTiempo : MonoBehaviour
 				PlayerPrefs.SetInt("PlayerCar", RuntimeServices.UnboxInt32(availableCar));
 				UnityRuntimeServices.Invoke(listaMensajes, "Add", new object[1] { 10 }, typeof(MonoBehaviour));
 			}
-			tmf = 1;
+			resultsRecorded = 1;
 		}
 	}
 
@@ -451,7 +451,7 @@ public class ControlTiempo : MonoBehaviour
 		UnityRuntimeServices.Invoke(RacersPositions, "Clear", new object[0], typeof(MonoBehaviour));
 		UnityRuntimeServices.Invoke(RacersPositionsSorted, "Clear", new object[0], typeof(MonoBehaviour));
 		UnityRuntimeServices.Invoke(LapList, "Clear", new object[0], typeof(MonoBehaviour));
-		tiempoVuelta = RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "d"));
+		tiempoVuelta = RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "lapTime"));
 		tiempoRecord = RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "tiempoRecord"));
 		bestLap = RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "bestLap"));
 		SumPoints = RuntimeServices.GetProperty(contador.GetComponent("tiempoVuelta"), "tempPoints");

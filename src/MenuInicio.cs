@@ -14,7 +14,7 @@ public class MenuInicio : MonoBehaviour{
 	/// <summary>
 	/// Goes from 0 to 1 the first time the level is ready, so the sound is started at most once.
 	/// </summary>
-	private int tmpS;
+	private int soundPlayed;
 	public GameObject loadedSound;
 	public GameObject TestObject;
 	private object testScript;
@@ -22,7 +22,7 @@ public class MenuInicio : MonoBehaviour{
 	
 	public MenuInicio(){
 		tmp = 0;
-		tmpS = 0;
+		soundPlayed = 0;
 	}
 	
 	public void Start(){
@@ -36,11 +36,11 @@ public class MenuInicio : MonoBehaviour{
 		string roundProgressText;
 		GUI.skin = Skin;
 		if((Application.CanStreamedLevelBeLoaded(nextLevel))){
-			if((tmpS == 0)){
+			if((soundPlayed == 0)){
 				if((!loadedSound.audio.isPlaying)){
 					loadedSound.audio.Play();
 				}
-				tmpS = 1;
+				soundPlayed = 1;
 			}
 			if(((GraphicTest)testScript).passTest){
 				if((GUI.Button(new Rect((Screen.width/2)-200, (Screen.height)-50, 400, 50), "start"))){

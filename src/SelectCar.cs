@@ -35,7 +35,7 @@ public class SelectCar : MonoBehaviour
 
     private object availableCar2;
 
-    private int tmpS;
+    private int soundPlayed;
 
     private bool factorRotacion;
 
@@ -47,11 +47,11 @@ public class SelectCar : MonoBehaviour
 
     private GameObject ActualLight;
 
-    private GameObject[] allTransforms;
+    private GameObject[] allObjects;
 
     public SelectCar()
     {
-        tmpS = 0;
+        soundPlayed = 0;
         factorRotacion = false;
     }
 
@@ -80,19 +80,19 @@ public class SelectCar : MonoBehaviour
         if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", availableCar2, -1)))
             nextLevel = RuntimeServices.InvokeBinaryOperator("op_Addition", availableTrack, 4);
         // Every GameObject in the scene is fetched and scanned on each frame.
-        allTransforms = (GameObject[]) UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+        allObjects = (GameObject[]) UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
         var index = 0;
-        while (index < allTransforms.Length)
+        while (index < allObjects.Length)
         {
             // Objects without a renderer are skipped, and only materials using Reflective/Specular
             // are touched. At performance 0 they become Specular, which also takes them out of
             // later passes; other levels reassign the same shader.
-            if (allTransforms[index].renderer != null)
-                if (allTransforms[index].renderer.material.shader == Shader.Find("Reflective/Specular"))
+            if (allObjects[index].renderer != null)
+                if (allObjects[index].renderer.material.shader == Shader.Find("Reflective/Specular"))
                     if (RuntimeServices.EqualityOperator(performance, 0))
-                        allTransforms[index].renderer.material.shader = Shader.Find("Specular");
+                        allObjects[index].renderer.material.shader = Shader.Find("Specular");
                     else
-                        allTransforms[index].renderer.material.shader = Shader.Find("Reflective/Specular");
+                        allObjects[index].renderer.material.shader = Shader.Find("Reflective/Specular");
             index++;
         }
     }
@@ -109,12 +109,12 @@ public class SelectCar : MonoBehaviour
             nextLevel
         })))
         {
-            // tmpS latches after the first ready frame, so the sound starts at most once per
-            // screen instance.
-            if (tmpS == 0)
+            // soundPlayed latches after the first ready frame, so the sound starts at most once
+            // per screen instance.
+            if (soundPlayed == 0)
             {
                 if (!loadedSound.audio.isPlaying) loadedSound.audio.Play();
-                tmpS = 1;
+                soundPlayed = 1;
             }
 
             if (GUI.Button(new Rect(Screen.width / 2 - 200, Screen.height - 50, 400, 50), "continue") && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", availableCar2, -1)))

@@ -41,7 +41,7 @@ public class SelectMode : MonoBehaviour
 
     public GameObject loadedSound;
 
-    private int tmpS;
+    private int soundPlayed;
 
     private object performance;
 
@@ -56,7 +56,7 @@ public class SelectMode : MonoBehaviour
     public SelectMode()
     {
         noname = false;
-        tmpS = 0;
+        soundPlayed = 0;
         passTest = false;
     }
 
@@ -119,10 +119,10 @@ public class SelectMode : MonoBehaviour
             // least that long.
             if (!RuntimeServices.EqualityOperator(performance, null))
             {
-                if (tmpS == 0)
+                if (soundPlayed == 0)
                 {
                     if (!loadedSound.audio.isPlaying) loadedSound.audio.Play();
-                    tmpS = 1;
+                    soundPlayed = 1;
                 }
 
                 if (GUI.Button(new Rect(Screen.width / 2 - 200, Screen.height - 50, 400, 50), "continue"))

@@ -38,13 +38,13 @@ public class SelectTrack : MonoBehaviour
 
     private object selecScript;
 
-    private int tmpS;
+    private int soundPlayed;
 
     public GameObject loadedSound;
 
     public SelectTrack()
     {
-        tmpS = 0;
+        soundPlayed = 0;
     }
 
     public void Start()
@@ -71,10 +71,10 @@ public class SelectTrack : MonoBehaviour
             Application.LoadLevel(1);
         if (Application.CanStreamedLevelBeLoaded(nextLevel))
         {
-            if (tmpS == 0)
+            if (soundPlayed == 0)
             {
                 if (!loadedSound.audio.isPlaying) loadedSound.audio.Play();
-                tmpS = 1;
+                soundPlayed = 1;
             }
 
             if (GUI.Button(new Rect(Screen.width / 2 - 200, Screen.height - 50, 400, 50), "continue"))

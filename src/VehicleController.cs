@@ -17,8 +17,8 @@ public class VehicleController : MonoBehaviour {
 	float selectTime = 0;
 	// Use this for initialization
 	void  Start (){
-		foreach (GameObject ua in vehicles) {
-			ua.BroadcastMessage("SetEnableUserInput", false); 
+		foreach (GameObject vehicle in vehicles) {
+			vehicle.BroadcastMessage("SetEnableUserInput", false); 
 		
 		}
 	}
@@ -64,8 +64,8 @@ public class VehicleController : MonoBehaviour {
 					selectTime = Time.time;
 					
 					
-					foreach (GameObject ua in vehicles) {
-						ua.BroadcastMessage("SetEnableUserInput", false); 
+					foreach (GameObject vehicle in vehicles) {
+						vehicle.BroadcastMessage("SetEnableUserInput", false); 
 		
 					}
 					

@@ -15,7 +15,7 @@ public class tiempoVuelta : MonoBehaviour {
 	
 	public object start;
 	public float startTime = 0; 
-	private float d = 0; 
+	private float lapTime = 0; 
 	private float tiempoRecord = 0;
 	private object tiempo;
 	private int lap = -1;
@@ -70,10 +70,10 @@ public class tiempoVuelta : MonoBehaviour {
 	start=0;
 		if(object.Equals(start, 0)){ 
 		tempLap=tempLap+1;
-		// d is still 0 at the first crossing, because Update advances it only while start is 1, so
+		// lapTime is still 0 at the first crossing, because Update advances it only while start is 1, so
 		// the list always holds a 0 and after sorting index 1 is the shortest lap; laps 0, 42, 39
 		// sort to 0, 39, 42, giving 39.
-		tiempoRecord= d;
+		tiempoRecord= lapTime;
 		((UnityScript.Lang.Array)LapTimeList).Add( tiempoRecord);
 		((UnityScript.Lang.Array)LapTimeList).Sort();
 		
@@ -144,7 +144,7 @@ public class tiempoVuelta : MonoBehaviour {
 				}
 			}
 		
-	    	d = Time.time - startTime;
+	    	lapTime = Time.time - startTime;
 		}
 	
 		// Once the race is over, the points are sent to PasaVariables again on every frame.

@@ -54,7 +54,7 @@ public class RaceTests
 		Assert.Equal("1/3", hud.lapCounter.text);
 		Assert.Equal("3", hud.Raceposition.text);
 		Drive(7);
-		float lapTime = RuntimeServices.UnboxSingle(Field(level.cars[0].GetComponent<tiempoVuelta>(), "d"));
+		float lapTime = RuntimeServices.UnboxSingle(Field(level.cars[0].GetComponent<tiempoVuelta>(), "lapTime"));
 		Assert.InRange(lapTime, 8, 10);
 		Assert.Equal(hud.FormatTime(lapTime), hud.lapTime.text);
 		Assert.Equal("0:19:6 0:59:7", hud.FormatTime(19.6f) + " " + hud.FormatTime(59.7f));
