@@ -9,10 +9,6 @@ public class DeactivateShadows : MonoBehaviour
 {
 	private object children;
 
-	public DeactivateShadows()
-	{
-	}
-
 	public virtual void Start()
 	{
 		children = GetComponentsInChildren(typeof(Renderer));
