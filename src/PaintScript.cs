@@ -41,8 +41,8 @@ public class PaintScript : MonoBehaviour
 	public void Start()
 	{
 		activePart = -1;
-		GameObject gameObject = GameObject.Find("PasaVariables");
-		selecScript = gameObject.GetComponent("PasaSeleccionCar");
+		GameObject pasarela = GameObject.Find("PasaVariables");
+		selecScript = pasarela.GetComponent("PasaSeleccionCar");
 		activeCar = RuntimeServices.GetProperty(selecScript, "pasaCar");
 		Parts = GameObject.FindGameObjectsWithTag("Color");
 		if (RuntimeServices.EqualityOperator(activeCar, 0))
